@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Hint : MonoBehaviour
+{
+    Text hint_text;
+
+    Text Hint_text
+    {
+        get
+        {
+            if (hint_text == null)
+            {
+                hint_text = transform.Find("hint_text").GetComponent<Text>();
+            }
+            return hint_text;
+        }
+    }
+    Button signIn;
+    Button SignIn
+    {
+        get
+        {
+            if (signIn == null)
+            {
+                signIn = transform.GetComponentInChildren<Button>();
+            }
+            return signIn;
+        }
+    }
+   
+    public void SetData(string des, System.Action action)
+    {
+        Hint_text.text = des;
+        // Old listeners are removed first, so only the latest action runs.
+        SignIn.onClick.RemoveAllListeners();
+        SignIn.onClick.AddListener(() =>
+        {
+            action?.Invoke();
+
+        });
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+//重启游戏
+public class ReStartApp:MonoBehaviour
+{
+
+
+}

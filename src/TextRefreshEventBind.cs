@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Event payload whose text replaces the bound label.
+/// </summary>
+public abstract class TextBindEvent:CanBindEvent
+{
+    public string text;
+}
+/// <summary>
+/// Binds a Text on the same object to the event type chosen in the inspector.
+/// </summary>
+public class TextRefreshEventBind : MonoBehaviour
+{
+    [TypePopupDrawer(typeof(TextBindEvent), "绑定事件")]
+    public string eventType;
+    Text num_text;
+    private void Awake()
+    {
+        num_text=GetComponent<Text>();
+        // eventType must be a type name that System.Type.GetType can resolve; this object is never
+        // unregistered.
+        TypeEventSystem.Register(System.Type.GetType(eventType), Refresh);
+    }
+    void Refresh(object bindEvent)
+    {
+        // Events that are not TextBindEvent are ignored.
+        TextBindEvent newconfiginso = bindEvent as TextBindEvent;
+        if (newconfiginso != null)
+        {
+            num_text.text = newconfiginso.text;
+        }
+    }
+}

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Lorlaro.Netframe.Manager;
 
 /// <summary>
 /// Placement ids for each ad network, plus daily show caps chosen by player age.

@@ -191,6 +191,7 @@ public class GatherCore : CoreBase
     /// Starts a blank day: speed-ups, wave number and grid all go back to their defaults and are
     /// uploaded.
     /// </summary>
+    [DailyReset]
     public static void DailyReset()
     {
         GameCoreDataModel = new GameCoreDataModel();

@@ -28,15 +28,15 @@ public class HbNewAwardPanel : BaseUI
         // Open expects HbNewAwardPanelData; a null or other data type makes mydata null and the
         // handlers below throw.
         var mydata = data as HbNewAwardPanelData;
-        AlveVioSingle<AdManager>.Get.ShowInterstitialAd(true);
+        UnityDoDesSingle<AdManager>.Get.ShowInterstitialAd(true);
         IsKUAISHOU = false;
         // On the KUAISHOU ad platform both buttons are locked until the delay
         // FeeIntervalPanel.KuaishouDel has passed, so a tap right after opening only shows the
         // tooltip.
-        if (AlveVioSingle<AdManager>.Get.GetFeePlatform() == AdPlatform.KUAISHOU)
+        if (UnityDoDesSingle<AdManager>.Get.GetFeePlatform() == AdPlatform.KUAISHOU)
         {
             IsKUAISHOU = true;
-            AlveVioSingle<DelayedUtility>.Get.DelayedFunc(() => { IsKUAISHOU = false; }, FeeIntervalPanel.KuaishouDel);
+            UnityDoDesSingle<DelayedUtility>.Get.DelayedFunc(() => { IsKUAISHOU = false; }, FeeIntervalPanel.KuaishouDel);
         }
         // The panel is reused, so listeners are cleared first; otherwise each Open would add
         // another close handler.
@@ -48,9 +48,9 @@ public class HbNewAwardPanel : BaseUI
                 Tooltip.ShowTooltip("当前操作过于频繁， 请稍后后再试。");
                 return;
             }
-            AlveVioSingle<UIManager>.Get.HideUI<HbNewAwardPanel>();
+            UnityDoDesSingle<UIManager>.Get.HideUI<HbNewAwardPanel>();
             mydata.BackAction?.Invoke();
-            AlveVioSingle<AdManager>.Get.ShowHomeInterstitialAd();
+            UnityDoDesSingle<AdManager>.Get.ShowHomeInterstitialAd();
         });
         // Shares the same event object, so tooltop_go's button closes the panel exactly as
         // back_button does.
@@ -80,16 +80,16 @@ public class HbNewAwardPanel : BaseUI
                 return;
             }
             // Stops the pending interstitial so it cannot fire over the rewarded ad.
-            AlveVioSingle<AdManager>.Get.StopInterstitialAdDelayedCoroutine();
-            AlveVioSingle<AdManager>.Get.ShowRewardAd((hb, fakeAward) =>
+            UnityDoDesSingle<AdManager>.Get.StopInterstitialAdDelayedCoroutine();
+            UnityDoDesSingle<AdManager>.Get.ShowRewardAd((hb, fakeAward) =>
             {
-                AlveVioSingle<UIManager>.Get.HideUI<HbNewAwardPanel>();
+                UnityDoDesSingle<UIManager>.Get.HideUI<HbNewAwardPanel>();
                 // The reward amount arrives as a float and is truncated to an int, e.g. 2.9 gives
                 // 2.
-                AlveVioSingle<GameDataManager>.Get.AddHb((int)hb);
-                AlveVioSingle<GameDataManager>.Get.AddGlod(fakeAward);
+                UnityDoDesSingle<GameDataManager>.Get.AddHb((int)hb);
+                UnityDoDesSingle<GameDataManager>.Get.AddGlod(fakeAward);
                 mydata.GetAction?.Invoke();
-                AlveVioSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData()
+                UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData()
                 {
                     getEnmu = GetEnmu.Confirm,
                     hbMoney = (int)hb,
@@ -107,7 +107,7 @@ public class HbNewAwardPanel : BaseUI
         // it.
         if(downtime!=null)
             StopCoroutine(downtime);
-        AlveVioSingle<AdManager>.Get.StopInterstitialAdDelayedCoroutine();
-        AlveVioSingle<AdManager>.Get.DisFeedAd();
+        UnityDoDesSingle<AdManager>.Get.StopInterstitialAdDelayedCoroutine();
+        UnityDoDesSingle<AdManager>.Get.DisFeedAd();
     }
 }

@@ -2,7 +2,6 @@ using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Core.Easing;
 using DG.Tweening.Plugins.Options;
-using AlveVio;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -72,7 +71,7 @@ public class HomeMainPlane : BaseUI
             }
             if (GameManager.IsHaveWifi)
             {
-                AlveVioSingle<UIManager>.Get.OpenUI<SinginCanvas>();
+                UnityDoDesSingle<UIManager>.Get.OpenUI<SinginCanvas>();
             }
             else
             {
@@ -87,7 +86,7 @@ public class HomeMainPlane : BaseUI
             }
             if (GameManager.IsHaveWifi)
             {
-                AlveVioSingle<UIManager>.Get.OpenUI<LuckTurntableCanvas>();
+                UnityDoDesSingle<UIManager>.Get.OpenUI<LuckTurntableCanvas>();
             }
             else
             {
@@ -102,7 +101,7 @@ public class HomeMainPlane : BaseUI
             }
             if (GameManager.IsHaveWifi)
             {
-                AlveVioSingle<UIManager>.Get.OpenUI<GoWorkPanle>();
+                UnityDoDesSingle<UIManager>.Get.OpenUI<GoWorkPanle>();
             }
             else
             {
@@ -121,7 +120,7 @@ public class HomeMainPlane : BaseUI
             }
             if (GameManager.IsHaveWifi)
             {
-                AlveVioSingle<UIManager>.Get.GetPanel<MenuPanel>().OpenWPanel(AlveVioSingle<GuideManager>.Get.IBeStart);
+                UnityDoDesSingle<UIManager>.Get.GetPanel<MenuPanel>().OpenWPanel(UnityDoDesSingle<GuidanceManager>.Get.IsGuid());
             }
             else
             {
@@ -141,7 +140,7 @@ public class HomeMainPlane : BaseUI
             }
             if (GameManager.IsHaveWifi)
             {
-                AlveVioSingle<UIManager>.Get.OpenUI<CheatsPanel>(new CheatsPanelData{IHave=GameManager.Ins.JudgeInstall()});
+                UnityDoDesSingle<UIManager>.Get.OpenUI<CheatsPanel>(new CheatsPanelData{IHave=GameManager.Ins.JudgeInstall()});
             }
             else
             {
@@ -151,11 +150,11 @@ public class HomeMainPlane : BaseUI
 
         // These handlers are added on every Init and never removed, so Init must run only once per
         // instance.
-        AlveVioSingle<GameDataManager>.Get.GlodUpdateAction += (float n) =>
+        UnityDoDesSingle<GameDataManager>.Get.GlodUpdateAction += (float n) =>
         {
             glod_text.text = n.ToString();
         };
-        AlveVioSingle<GameDataManager>.Get.HbMoneyUpdateAction += (int n) =>
+        UnityDoDesSingle<GameDataManager>.Get.HbMoneyUpdateAction += (int n) =>
         {
             hbMoney_text.text = n.ToString();
         };
@@ -165,12 +164,12 @@ public class HomeMainPlane : BaseUI
         {
             // The avatar is fetched only when online; otherwise icon keeps whatever texture it had
             // until refreshWxData fires.
-            AlveVioSingle<HttpTool>.Get.WXGetIcon(AlveVioSingle<GameDataManager>.Get.GameDataModel.WxIconUrl, (t) => {
-                AlveVioSingle<GameDataManager>.Get.WxIcon = t;
-                icon.texture = AlveVioSingle<GameDataManager>.Get.WxIcon;
+            UnityDoDesSingle<HttpTool>.Get.WXGetIcon(UnityDoDesSingle<GameDataManager>.Get.GameDataModel.WxIconUrl, (t) => {
+                UnityDoDesSingle<GameDataManager>.Get.WxIcon = t;
+                icon.texture = UnityDoDesSingle<GameDataManager>.Get.WxIcon;
             });
         }
-        AlveVioSingle<HttpTool>.Get.refreshWxData += (s, t) =>
+        UnityDoDesSingle<HttpTool>.Get.refreshWxData += (s, t) =>
         {
             icon.texture = t;
         };
@@ -180,10 +179,10 @@ public class HomeMainPlane : BaseUI
 
     public void RefreshLevelGrade_text()
     {
-        levelGrade_text.text = $"第{AlveVioSingle<GameDataManager>.Get.GameDataModel.LevelGrade}关";
+        levelGrade_text.text = $"第{UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade}关";
         // A red envelope is given every fifth level. Example: level 12 gives 5 - 2 = 3 levels to
         // go; levels 10 and 15 give n = 5, which shows the claim-on-this-level text instead.
-        int n = 5 - (AlveVioSingle<GameDataManager>.Get.GameDataModel.LevelGrade % 5);
+        int n = 5 - (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade % 5);
         if (n != 5)
         {
             hbTootip_text.text = $"还差{n}关可领取红包";
@@ -205,7 +204,7 @@ public class HomeMainPlane : BaseUI
         // StartGame returns at once while this flag is false, and nothing in this class sets it
         // back to true.
         isCanStartGame = false;
-        mijiBut.gameObject.SetActive(!GameManager.Ins.JudgeInstall() && AlveVioSingle<GameDataManager>.Get.GameDataModel.LevelGrade >= 7);
+        mijiBut.gameObject.SetActive(!GameManager.Ins.JudgeInstall() && UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade >= 7);
         start.transform.parent.gameObject.SetActive(true);
         start.transform.parent.gameObject.SetActive(false);
         
@@ -231,15 +230,16 @@ public class HomeMainPlane : BaseUI
         }
 
         // Blocks play once today's passed-level count goes above MaxPassLevelNum.
-        if (AlveVioSingle<GameDataManager>.Get.GameDataModel.PassLevelNum > AlveVioSingle<GameDataManager>.Get.MaxPassLevelNum)
+        if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.PassLevelNum > UnityDoDesSingle<GameDataManager>.Get.MaxPassLevelNum)
         {
             Tooltip.ShowTooltip("已达到今日关卡上限！");
             return;
         }
         // While the guide is running, starting a level moves the guide on to its next step.
-        if (AlveVioSingle<GuideManager>.Get.IBeStart)
+        if (UnityDoDesSingle<GuidanceManager>.Get.IsGuid())
         {
-            AlveVioSingle<GuideManager>.Get.NextGuideOver();
+            UnityDoDesSingle<GuidanceManager>.Get.NextGuid();
+            UnityDoDesSingle<GuidanceManager>.Get.StartGuid();
         }
         if (!GameManager.IsOneUp)
         {
@@ -247,8 +247,8 @@ public class HomeMainPlane : BaseUI
         }
 
 
-        AlveVioSingle<UIManager>.Get.HideUI<MenuPanel>();
-        AlveVioSingle<StatisticsManager>.Get.StartLevel(AlveVioSingle<GameDataManager>.Get.GameDataModel.LevelGrade);
+        UnityDoDesSingle<UIManager>.Get.HideUI<MenuPanel>();
+        UnityDoDesSingle<StatisticsManager>.Get.StartLevel(UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade);
     }
     #endregion
 }

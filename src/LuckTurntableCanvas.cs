@@ -14,14 +14,14 @@ public class LuckTurntableCanvas : BaseUI
     public override void Open(BaseUIData data = null)
     {
         base.Open(data);
-        AlveVioSingle<AdManager>.Get.ShowInterstitialAd(false);
+        UnityDoDesSingle<AdManager>.Get.ShowInterstitialAd(false);
     }
 
     public override void Hide()
     {
         base.Hide();
-        AlveVioSingle<AdManager>.Get.StopInterstitialAdDelayedCoroutine();
-        AlveVioSingle<AdManager>.Get.CloseBanner();
-        AlveVioSingle<AdManager>.Get.ShowHomeInterstitialAd();
+        UnityDoDesSingle<AdManager>.Get.StopInterstitialAdDelayedCoroutine();
+        UnityDoDesSingle<AdManager>.Get.CloseBanner();
+        UnityDoDesSingle<AdManager>.Get.ShowHomeInterstitialAd();
     }
 }

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using EventType = TaskSystem.EventType;
 
 /// <summary>
 /// Bottom menu bar; it slides into view on Open and slides off screen on Hide.
@@ -36,7 +35,7 @@ public class MenuPanel : BaseUI
                 Tooltip.ShowTooltip("请等待结算本关");
                 return;
             }
-            AlveVioSingle<UIManager>.Get.OpenUI<TaskPanel>(); 
+            UnityDoDesSingle<UIManager>.Get.OpenUI<TaskPanel>(); 
             // Opening any panel from the bar stops ContinuousClickHB from showing.
             ContinuousClickHB.IsCanShow = false;
         });
@@ -46,7 +45,7 @@ public class MenuPanel : BaseUI
                 Tooltip.ShowTooltip("请等待结算本关");
                 return;
             }
-            AlveVioSingle<UIManager>.Get.OpenUI<FriendListPanel>(); 
+            UnityDoDesSingle<UIManager>.Get.OpenUI<FriendListPanel>(); 
             ContinuousClickHB.IsCanShow = false;
         });
         my.onClick.AddListener(() => {
@@ -57,7 +56,7 @@ public class MenuPanel : BaseUI
             }
             // If the lucky wheel refuses to close, the panel is not opened.
             if (!LuckyTruntableControllerScript.Close()) return;
-            AlveVioSingle<UIManager>.Get.OpenUI<LuckTurntableCanvas>();
+            UnityDoDesSingle<UIManager>.Get.OpenUI<LuckTurntableCanvas>();
             isone = false;
             ContinuousClickHB.IsCanShow = false;
         }
@@ -68,12 +67,12 @@ public class MenuPanel : BaseUI
                 Tooltip.ShowTooltip("请等待结算本关");
                 return;
             }
-            AlveVioSingle<UIManager>.Get.OpenUI<SinginCanvas>(); 
+            UnityDoDesSingle<UIManager>.Get.OpenUI<SinginCanvas>(); 
             isone = false;
             ContinuousClickHB.IsCanShow = false;
         });
 
-        AlveVioSingle<TaskManager>.Get.RefreshTaskTotip += RefreshTaskTotip;
+        UnityDoDesSingle<TaskManager>.Get.RefreshTaskTotip += RefreshTaskTotip;
     }
 
     private void Update()
@@ -109,8 +108,8 @@ public class MenuPanel : BaseUI
 
     public void OpenMyPanel(bool isone=false)
     {
-        AlveVioSingle<UIManager>.Get.HideUI<TaskPanel>();
-        AlveVioSingle<UIManager>.Get.OpenUI<LuckTurntableCanvas>();
+        UnityDoDesSingle<UIManager>.Get.HideUI<TaskPanel>();
+        UnityDoDesSingle<UIManager>.Get.OpenUI<LuckTurntableCanvas>();
         isone = false;
         ContinuousClickHB.IsCanShow = false;
     }
@@ -120,7 +119,7 @@ public class MenuPanel : BaseUI
         // The argument is kept in the field before the window opens; the assignment that follows
         // only resets the parameter, not the field.
         this.isone = isone;
-        AlveVioSingle<UIManager>.Get.OpenUI<WithdrawPanel>();
+        UnityDoDesSingle<UIManager>.Get.OpenUI<WithdrawPanel>();
         isone = false;
         ContinuousClickHB.IsCanShow = false;
     }

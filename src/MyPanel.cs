@@ -32,13 +32,13 @@ public class MyPanel : BaseUI
         tixianParant = TiXian.transform.parent;
         // These handlers are added once at Init; the zero adds right after make both events fire
         // so the texts show current values at once.
-        AlveVioSingle<GameDataManager>.Get.GlodUpdateAction += (float g) =>
+        UnityDoDesSingle<GameDataManager>.Get.GlodUpdateAction += (float g) =>
         {
             glod.text=g.ToString();
-        }; AlveVioSingle<GameDataManager>.Get.HbMoneyUpdateAction += (int g) =>
+        }; UnityDoDesSingle<GameDataManager>.Get.HbMoneyUpdateAction += (int g) =>
         {
             hb.text=g.ToString();
-        };  AlveVioSingle<GameDataManager>.Get.AddGlod(0);AlveVioSingle<GameDataManager>.Get.AddHb(0);
+        };  UnityDoDesSingle<GameDataManager>.Get.AddGlod(0);UnityDoDesSingle<GameDataManager>.Get.AddHb(0);
         TiXian.onClick.AddListener(() =>
         {
             if (!GameManager.IsHaveWifi)
@@ -46,7 +46,7 @@ public class MyPanel : BaseUI
                 Tooltip.ShowTooltip("网络连接不可用");
                 return;
             }
-            AlveVioSingle<UIManager>.Get.OpenUI<WithdrawPanel>(new WithdrawPanelData(){isOne=isone});
+            UnityDoDesSingle<UIManager>.Get.OpenUI<WithdrawPanel>(new WithdrawPanelData(){isOne=isone});
             shou.SetActive(false);
             // Moves the button back out of the hand so the next Open starts from its normal
             // layout.
@@ -59,20 +59,20 @@ public class MyPanel : BaseUI
                 Tooltip.ShowTooltip("网络连接不可用");
                 return;
             }
-            AlveVioSingle<UIManager>.Get.OpenUI<RecordPanel>();
+            UnityDoDesSingle<UIManager>.Get.OpenUI<RecordPanel>();
         });
-        AlveVioSingle<HttpTool>.Get.refreshWxData += (s, t) =>
+        UnityDoDesSingle<HttpTool>.Get.refreshWxData += (s, t) =>
         {
             name.text = s;
             icon.texture = t;
         };
-        name.text = AlveVioSingle<GameDataManager>.Get.GameDataModel.WxName;
+        name.text = UnityDoDesSingle<GameDataManager>.Get.GameDataModel.WxName;
     }
     public override void Open(BaseUIData data = null)
     {
         base.Open(data);
         isone = false;
-        icon.texture = AlveVioSingle<GameDataManager>.Get.WxIcon;
+        icon.texture = UnityDoDesSingle<GameDataManager>.Get.WxIcon;
         // Any data that is not MyPanelData makes ata null, and reading isOne then throws.
         if (data!=null)
         {

@@ -17,7 +17,7 @@ public class NewRolePanel : BaseUI
     {
         base.Init();
         IKnow?.onClick.AddListener(() => {
-            AlveVioSingle<UIManager>.Get.HideUI<NewRolePanel>();
+            UnityDoDesSingle<UIManager>.Get.HideUI<NewRolePanel>();
         });
     }
 

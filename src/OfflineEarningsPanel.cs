@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using EventType = TaskSystem.EventType;
 
 public class OffLineEarningsData:BaseUIData
 {
@@ -25,18 +24,18 @@ public class OffLineEarningsPanel : BaseUI
         // or rewards would be paid more than once.
         threeGet.onClick.AddListener(() =>
         {
-            AlveVioSingle<StatisticsManager>.Get.SetEventId(StatisticsConfig.EventId.OfflineGoldVideo);
-            AlveVioSingle<AdManager>.Get.ShowRewardAd((hbNum, fakeAward) =>
+            UnityDoDesSingle<StatisticsManager>.Get.SetEventId(StatisticsConfig.EventId.OfflineGoldVideo);
+            UnityDoDesSingle<AdManager>.Get.ShowRewardAd((hbNum, fakeAward) =>
             {
                 // The rewarded-ad path pays three times the offline gold, e.g. 120 becomes 360.
-                AlveVioSingle<GameDataManager>.Get.AddGlod(uidata.gold * 3);
-                AlveVioSingle<UIManager>.Get.HideUI<OffLineEarningsPanel>();
+                UnityDoDesSingle<GameDataManager>.Get.AddGlod(uidata.gold * 3);
+                UnityDoDesSingle<UIManager>.Get.HideUI<OffLineEarningsPanel>();
             });
         });
         get.onClick.AddListener(() =>
         {
-            AlveVioSingle<GameDataManager>.Get.AddGlod(uidata.gold);
-            AlveVioSingle<UIManager>.Get.HideUI<OffLineEarningsPanel>();
+            UnityDoDesSingle<GameDataManager>.Get.AddGlod(uidata.gold);
+            UnityDoDesSingle<UIManager>.Get.HideUI<OffLineEarningsPanel>();
         });
 
     }

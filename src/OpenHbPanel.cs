@@ -39,11 +39,11 @@ public class OpenHbPanel : BaseUI
         base.Init();
         next.onClick.AddListener(() =>
         {
-            AlveVioSingle<UIManager>.Get.HideUI<OpenHbPanel>();
+            UnityDoDesSingle<UIManager>.Get.HideUI<OpenHbPanel>();
         });
         tixian.onClick.AddListener(() =>
         {
-            AlveVioSingle<UIManager>.Get.HideUI<OpenHbPanel>();
+            UnityDoDesSingle<UIManager>.Get.HideUI<OpenHbPanel>();
         });
     }
 
@@ -62,8 +62,8 @@ public class OpenHbPanel : BaseUI
         // Taps are locked until InitAward's callback sets IsCanOpen to true again.
         IsCanOpen = false;
 
-        var ecpm = AlveVioSingle<ATSDKManager>.Get.GetEcpm();
-        AlveVioSingle<HttpTool>.Get.InitAward(ecpm, (hb, fakehb) =>
+        var ecpm = UnityDoDesSingle<ATSDKManager>.Get.GetEcpm();
+        UnityDoDesSingle<HttpTool>.Get.InitAward(ecpm, (hb, fakehb) =>
         {
             fristHbAward = hb;
             fristFakeHbAward = fakehb;
@@ -84,12 +84,12 @@ public class OpenHbPanel : BaseUI
             shou2.SetActive(true);
             getnum.text = fristHbAward.ToString();
             getfakenum.text = fristFakeHbAward.ToString();
-            AlveVioSingle<AdManager>.Get.ShowFeedAd(0);
+            UnityDoDesSingle<AdManager>.Get.ShowFeedAd(0);
             // Guide completion is saved before the server is told, so it holds even if that
             // request fails.
-            AlveVioSingle<GameDataManager>.Get.GameDataModel.IsFinishGuide = true;
-            JsonTool.Save(AlveVioSingle<GameDataManager>.Get.GameDataModel);
-            AlveVioSingle<HttpTool>.Get.UpGuidin(1);
+            UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsFinishGuide = true;
+            JsonTool.Save(UnityDoDesSingle<GameDataManager>.Get.GameDataModel);
+            UnityDoDesSingle<HttpTool>.Get.UpGuidin(1);
         });
     }
 
@@ -98,7 +98,7 @@ public class OpenHbPanel : BaseUI
         base.Hide();
         // Closing this panel is what turns fee ads on for the session.
         GameManager.IsOpenFee = true;
-        AlveVioSingle<AdManager>.Get.DisFeedAd();
+        UnityDoDesSingle<AdManager>.Get.DisFeedAd();
         adEnum = !adEnum;
     }
 }

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Lean.Pool;
 using UnityEngine;
 using UnityEngine.UI;
-using EventType = TaskSystem.EventType;
 
 public class PropsPanel : BaseUI
 {

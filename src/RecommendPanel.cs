@@ -14,9 +14,9 @@ public class RecommendPanel : BaseUI
         base.Init();
         Debug.Log(Application.productName);
         // iconList is read with the same index as data, so both lists must stay in step.
-        for (int i = 0; i < AlveVioSingle<RecommendTool>.Get._recommendDataModel.data.Count; i++)
+        for (int i = 0; i < UnityDoDesSingle<RecommendTool>.Get._recommendDataModel.data.Count; i++)
         {
-            var data = AlveVioSingle<RecommendTool>.Get._recommendDataModel.data[i];
+            var data = UnityDoDesSingle<RecommendTool>.Get._recommendDataModel.data[i];
             // Skips any entry whose name contains this app's own product name.
             if (data.name.Contains(Application.productName))
             {
@@ -24,7 +24,7 @@ public class RecommendPanel : BaseUI
             }
 
             var go = Instantiate(Grid, GridPanent);
-            go.GetComponent<RecommendGrid>().SetData(AlveVioSingle<RecommendTool>.Get.iconList[i], data.name, data.size,
+            go.GetComponent<RecommendGrid>().SetData(UnityDoDesSingle<RecommendTool>.Get.iconList[i], data.name, data.size,
                 data.players_number, data.user_comment, data.download_url, i);
             // order is 1-based; the sibling index is set while the list is still being filled, so
             // the final order depends on the order items are added.

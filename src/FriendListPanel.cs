@@ -1,0 +1,4 @@
+// Declared for the build; the Friends issue fills it.
+public class FriendListPanel : BaseUI
+{
+}

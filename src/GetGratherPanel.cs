@@ -1,0 +1,4 @@
+// Declared for the build; the Energy grid issue fills it.
+public class GetGratherPanel : BaseUI
+{
+}

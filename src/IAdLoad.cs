@@ -1,0 +1,5 @@
+// Declared for the build; the Ads issue fills it.
+public interface IAdLoad
+{
+    void loadAd();
+}

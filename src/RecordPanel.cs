@@ -1,0 +1,4 @@
+// Declared for the build; the Withdraw issue fills it.
+public class RecordPanel : BaseUI
+{
+}

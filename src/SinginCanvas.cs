@@ -1,0 +1,4 @@
+// Declared for the build; the Daily features issue fills it.
+public class SinginCanvas : BaseUI
+{
+}

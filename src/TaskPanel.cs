@@ -1,0 +1,4 @@
+// Declared for the build; the Tasks issue fills it.
+public class TaskPanel : BaseUI
+{
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Reflection;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The engine, an empty save and the game's server on loopback, as the Player joins them.
+/// </summary>
+static class TestHost
+{
+    public const int Port = 18620;
+
+    static TestHost()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", $"http://127.0.0.1:{Port}/");
+        Engine.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+    }
+
+    /// <summary>A new engine and an empty save, with GatherCore's start-up flags as a new process has them.</summary>
+    public static void Fresh()
+    {
+        Engine.Reset();
+        foreach (var flag in new[] { "isDailyReset", "NeedRest", "isInitGameData" })
+            typeof(GatherCore).GetField(flag, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        if (Directory.Exists(Engine.DataPath)) Directory.Delete(Engine.DataPath, true);
+        Directory.CreateDirectory(Engine.DataPath);
+    }
+
+    /// <summary>The server stand-in with its config.json, the given keys replaced.</summary>
+    public static GameServer Server(string overrides = "{}")
+    {
+        JsonData config = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json")));
+        foreach (var key in JsonMapper.ToObject(overrides).Keys) config[key] = JsonMapper.ToObject(overrides)[key];
+        string path = Path.Combine(Engine.DataPath, "server-config.json");
+        File.WriteAllText(path, config.ToJson());
+        return GameServerHost.Start(Port, path);
+    }
+
+    public static void Until(Func<bool> done) => Assert.True(Engine.RunUntil(done, 10), "timed out");
+}

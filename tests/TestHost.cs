@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 static class TestHost
 {
-    public const int Port = 18620;
+    public static readonly int Port = int.TryParse(Environment.GetEnvironmentVariable("TEST_SERVER_PORT"), out int p) ? p : 18620;
 
     static TestHost()
     {

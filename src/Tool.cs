@@ -4,19 +4,12 @@ using UnityEngine;
 
 public static class Tool
 {
-    static AndroidJavaObject activity;
-
     /// <summary>
-    /// 当前的安卓Activity, cached on first use
+    /// 当前的安卓Activity (RangersAppLog keeps it)
     /// </summary>
     public static AndroidJavaObject GetActivity()
     {
-        if (activity == null)
-        {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        }
-        return activity;
+        return RangersAppLog.GetActivity();
     }
 
     /// <summary>

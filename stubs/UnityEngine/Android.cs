@@ -20,6 +20,7 @@ namespace UnityEngine
             var s = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
             {
                 ["osVersion"] = "10", ["brand"] = "generic", ["model"] = "generic", ["GetChannelName"] = "default",
+                ["GetAppDevice_id"] = Environment.MachineName, ["GetAppImei_id"] = "", ["GetAppImei1_id"] = "", ["GetAppOaid"] = "",
             };
             foreach (DictionaryEntry e in Environment.GetEnvironmentVariables())
                 if (e.Key is string k && k.StartsWith("ANDROID_") && k.Length > 8) s[k.Substring(8)] = e.Value;

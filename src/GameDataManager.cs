@@ -101,11 +101,17 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     }
 
     /// <summary>
-    /// 重新装备武器: one weapon per level reached.
+    /// 已装备的武器数
+    /// </summary>
+    float weaponNum;
+
+    /// <summary>
+    /// 重新装备武器: one weapon per level reached, from those already equipped.
     /// </summary>
     public void HeroUpdateWeapon()
     {
-        EquipWeaponAction?.Invoke(0, GameDataModel.LevelGrade);
+        EquipWeaponAction?.Invoke(weaponNum, GameDataModel.LevelGrade);
+        weaponNum = GameDataModel.LevelGrade;
     }
 
     /// <summary>

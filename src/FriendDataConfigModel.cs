@@ -19,13 +19,12 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     [InitGameData]
     public static void InitConfig(JsonData jsonData)
     {
-        // A missing key or bad JSON only logs the error, so FriendsModel keeps its previous value,
-        // which is null before the first successful load.
+        // Bad JSON only logs the error, so FriendsModel keeps its previous value.
         try
         {
-            var infoJson = jsonData["FriendsData"].ToString().Trim();
-            // An empty saved string means no friend data yet; the FriendsModel constructor then
-            // seeds two permanent friends.
+            var infoJson = jsonData.ContainsKey("FriendsData") ? jsonData["FriendsData"].ToString().Trim() : "";
+            // A missing or empty saved string means no friend data yet; the FriendsModel constructor
+            // then seeds two permanent friends.
             if(string.IsNullOrEmpty(infoJson))
             {
                 FriendsModel = new FriendsModel();

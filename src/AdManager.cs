@@ -775,8 +775,8 @@ public class AdManager : UnityDoDesSingle<AdManager>
         }
         UnityDoDesSingle<DownLoadTaskTool>.Get.StartTaskPlatform = DownLoadTaskRewardInedx;
 
-        // DownLoadTaskList is created empty in InitDownLoadTaskConfig, so it must be filled to
-        // match the three switch slots before this call.
+        // DownLoadTaskList holds one slot per switch (CSJ, YLB, OneWay), filled in
+        // InitDownLoadTaskConfig.
         DownLoadTaskList[DownLoadTaskRewardInedx]();
         Debug.Log("展示下载任务广告--" + DownLoadTaskRewardInedx);
 
@@ -805,11 +805,23 @@ public class AdManager : UnityDoDesSingle<AdManager>
 
     private void InitDownLoadTaskConfig()
     {
-        DownLoadTaskList = new List<Action>();
+        DownLoadTaskList = new List<Action>() { () => ShowDownLoadTaskAd(AdConfig.Csj.RewardVideoPosId), () => ShowDownLoadTaskAd(AdConfig.Ylb.RewardVideoPosId), () => ShowDownLoadTaskAd(AdConfig.OneWay.RewardVideoPosId) };
 
         // Copies the switch values as they are at init time. Later changes to the public flags are
         // not reflected here.
         downLoadTaskSwitchList = new List<bool>() { IsCsjDownLoadTaskCanShow, IsYlbDownLoadTaskCanShow, IsOneWayDownLoadTaskCanShow };
+    }
+
+    /// <summary>
+    /// 展示该平台的下载任务激励视频;未加载完成时提示再点,加载后下次可播
+    /// </summary>
+    private void ShowDownLoadTaskAd(string placementId)
+    {
+        if (AnyThinkAds.Api.ATRewardedVideo.Instance.hasAdReady(placementId))
+            AnyThinkAds.Api.ATRewardedVideo.Instance.showAd(placementId);
+        else
+            Tooltip.ShowTooltip("广告未加载完成,请再次点击");
+        AnyThinkAds.Api.ATRewardedVideo.Instance.loadVideoAd(placementId, null);
     }
     #endregion
 }

@@ -1,4 +1,6 @@
-// Declared for the build; the Ads issue fills it.
+/// <summary>
+/// 广告加载 — what every ad kind that ATSDKManager loads has in common.
+/// </summary>
 public interface IAdLoad
 {
     void loadAd();

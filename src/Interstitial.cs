@@ -7,6 +7,15 @@ public class EcpmDataManager
     [InitConfig]
     public static void Init(LitJson.JsonData json)
     {
+        // A missing or unreadable key keeps the built-in tables.
+        try
+        {
+            jsondata = LitJson.JsonMapper.ToObject<JosnEcpmDateManager>(json["EcpmDataManager"].ToJson());
+        }
+        catch (System.Exception e)
+        {
+            UnityEngine.Debug.LogError("解析ecpm红包配置错误--" + e);
+        }
     }
 
 

@@ -1,7 +1,8 @@
 // Stand-in for the TopOn (AnyThinkAds) ad SDK's Unity API (AnyThinkAds.Api): rewarded video, interstitial, banner and
 // native ads over a plain stand-in ad network. A load fills two frames later (Engine.OnFrame) and reports through the
 // listener; a show reports on the next frame, in the order the SDK calls back, and uses up the loaded ad. The ad info
-// comes from settings: env TOPON_FIRM_ID (network firm id, default 15), TOPON_ECPM (integral price, default 100).
+// comes from settings: env TOPON_FIRM_ID (network firm id, default 15), TOPON_ECPM (integral price, default 100);
+// TOPON_SKIP_VIDEO=1: the player closes rewarded videos before they end.
 // Every SDK call is logged through Debug.Log.
 using System;
 using System.Collections.Generic;
@@ -25,19 +26,20 @@ namespace AnyThinkAds.Api
 
         static ATNetwork()
         {
+            // The count moves after the due calls run, so a call made during a frame is due on a later frame.
             Engine.OnFrame += () =>
             {
-                frame++;
                 var due = queue.FindAll(q => q.due <= frame);
                 queue.RemoveAll(q => q.due <= frame);
                 foreach (var q in due)
                     try { q.run(); } catch (Exception e) { Debug.LogError(e); }
+                frame++;
             };
         }
 
         internal static void Later(int frames, Action run) => queue.Add((frame + frames, run));
 
-        static int Setting(string name, int def) => Environment.GetEnvironmentVariable(name) is string s && s != "" ? int.Parse(s) : def;
+        internal static int Setting(string name, int def) => Environment.GetEnvironmentVariable(name) is string s && s != "" ? int.Parse(s) : def;
 
         internal static ATCallbackInfo Fill(string placementId)
         {
@@ -126,15 +128,17 @@ namespace AnyThinkAds.Api
 
         public bool hasAdReady(string placementId) => Ready("hasAdReady", placementId);
 
-        /// <summary>Plays the loaded video: start, reward, end, closed (isReward true); or play-fail when none is loaded.</summary>
+        /// <summary>Plays the loaded video: start, reward, end, closed (isReward true), or with TOPON_SKIP_VIDEO=1 start,
+        /// closed (isReward false); or play-fail when none is loaded.</summary>
         public void showAd(string placementId)
         {
             var ad = Take("showAd", placementId);
             if (ad == null) { Call(l => l.onRewardedVideoAdPlayFail(placementId, "-1", "no ad loaded")); return; }
+            bool skip = ATNetwork.Setting("TOPON_SKIP_VIDEO", 0) == 1;
             Call(l => l.onRewardedVideoAdPlayStart(placementId, ad));
-            Call(l => l.onReward(placementId, ad));
-            Call(l => l.onRewardedVideoAdPlayEnd(placementId, ad));
-            Call(l => l.onRewardedVideoAdPlayClosed(placementId, true, ad));
+            if (!skip) Call(l => l.onReward(placementId, ad));
+            if (!skip) Call(l => l.onRewardedVideoAdPlayEnd(placementId, ad));
+            Call(l => l.onRewardedVideoAdPlayClosed(placementId, !skip, ad));
         }
     }
 

@@ -104,6 +104,7 @@ public class GameManager : UnityDoDesSingle<GameManager>
         UnityDoDesSingle<UIManager>.Get.OpenUI<MenuPanel>();
         FindObjectOfType<CoreBase>().Init();
         StartCoroutine(UnityDoDesSingle<GoWorkPanle>.Get.UpdateGame());
+        UnityDoDesSingle<OffLineTimer>.Get.Init();
 
         HttpTool http = UnityDoDesSingle<HttpTool>.Get;
         if (string.IsNullOrEmpty(model.Token))

@@ -427,8 +427,8 @@ public class GatherCore : CoreBase
     public void GetAll()
     {
         Debug.Log("获取所有能量");
-        // Stops one short of the last grid item, so the last cell is not collected here.
-        for (int i = 0; i < _gridItems.Length - 1; i++)
+        // Collects every grid item; the last one empties the grid and starts the next wave.
+        for (int i = 0; i < _gridItems.Length; i++)
         {
             Get(i);
             _gridItems[i].Init(GridItemEnum.Null);

@@ -427,7 +427,7 @@ public class GatherCore : CoreBase
     public void GetAll()
     {
         Debug.Log("获取所有能量");
-        // Collects every grid item; the last one empties the grid and starts the next wave.
+        // Collects every grid item; the one that empties the grid starts the next wave.
         for (int i = 0; i < _gridItems.Length; i++)
         {
             Get(i);

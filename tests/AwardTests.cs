@@ -114,4 +114,26 @@ public class AwardTests
         TestHost.Until(() => Shown("UIRoot/OffLineEarningsPanel"));
         Assert.Equal(OffLineTimer.OffLineMaxGold.ToString(), GameObject.Find("UIRoot/OffLineEarningsPanel/goldText").GetComponent<Text>().text);
     }
+
+    [Fact]
+    public void KuaishouFeedLocksTheButtonsUntilKuaishouDelHasPassed()
+    {
+        using var server = TestHost.Server();
+        Environment.SetEnvironmentVariable("TOPON_FIRM_ID", "28");
+        try
+        {
+            StartAndLogIn();
+            // A feed ad shown and closed: the next one comes from the network now filling.
+            UnityDoDesSingle<AdManager>.Get.ShowFeedAd(0);
+            UnityDoDesSingle<AdManager>.Get.DisFeedAd();
+            TestHost.Until(() => UnityDoDesSingle<AdManager>.Get.GetFeePlatform() == AdPlatform.KUAISHOU);
+            UI.OpenUI<AwardPanel>(new AwardPanelData { getEnmu = GetEnmu.Direct, hbMoney = 10 });
+            Click("UIRoot/AwardPanel/kuang/getAward");
+            Assert.True(Shown("UIRoot/AwardPanel"));
+            Engine.Run(FeeIntervalPanel.KuaishouDel + 0.2f);
+            Click("UIRoot/AwardPanel/kuang/getAward");
+            Assert.False(Shown("UIRoot/AwardPanel"));
+        }
+        finally { Environment.SetEnvironmentVariable("TOPON_FIRM_ID", null); }
+    }
 }

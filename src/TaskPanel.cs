@@ -74,6 +74,8 @@ public class TaskPanel : BaseUI
     void Pay(Task task)
     {
         if (!UnityDoDesSingle<TaskManager>.Get.Receive(task)) return;
+        // The server books the red packet coins, as HbAwardPanel's claim does.
+        UnityDoDesSingle<HttpTool>.Get.AddPacket(task.taskTest.hbMoney);
         UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData()
         {
             Gold = task.taskTest.awardGold,

@@ -122,6 +122,7 @@ public class GameManager : UnityDoDesSingle<GameManager>
         UnityDoDesSingle<AdManager>.Get.InitializeAllAd();
         http.RefreshApk();
         http.RefreshReStartApp(true);
+        UnityDoDesSingle<RecommendTool>.Get.InitWebData();
         UnityDoDesSingle<AudioManager>.Get.PlayBg(AudioClipConfig.BgClip);
         GetCheatsAward();
     }

@@ -147,6 +147,7 @@ public class HomeMainPlane : BaseUI
                 Tooltip.ShowTooltip("网络连接不可用");
             }
         });
+        downloadtaskbut.onClick.AddListener(() => UnityDoDesSingle<UIManager>.Get.OpenUI<DownLoadTaskPanel>());
 
         // These handlers are added on every Init and never removed, so Init must run only once per
         // instance.

@@ -71,6 +71,7 @@ public class MenuPanel : BaseUI
             isone = false;
             ContinuousClickHB.IsCanShow = false;
         });
+        recommend.onClick.AddListener(() => UnityDoDesSingle<UIManager>.Get.OpenUI<RecommendPanel>());
 
         UnityDoDesSingle<TaskManager>.Get.RefreshTaskTotip += RefreshTaskTotip;
     }

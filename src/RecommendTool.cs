@@ -19,8 +19,21 @@ public class RecommendTool : UnityDoDesSingle<RecommendTool>
     }
 
 
+    /// <summary>
+    /// 从服务器获取推荐游戏
+    /// </summary>
     public void InitWebData()
     {
+        HttpControl control = new HttpControl(HttpPostListConfig.ServerUrl + "GetRecommendData");
+        control.incident.OnCompleted = (data) =>
+        {
+            RecommendDataModel model = JsonMapper.ToObject<RecommendDataModel>(data);
+            if (model.code == 200000)
+            {
+                AnalysisData(model);
+            }
+        };
+        StartCoroutine(UnityDoDesSingle<HttpTool>.Get.HttpRank(null, control));
     }
 
     void AnalysisData(RecommendDataModel dataModel)

@@ -83,11 +83,18 @@ public class GameServer : IDisposable
             body = Encoding.UTF8.GetBytes(new JsonData { ["sysTime2"] = now.ToString("yyyy-MM-dd HH:mm:ss"), ["sysTime1"] = now.ToString("yyyyMMddHHmmss") }.ToJson());
             note = "time";
         }
-        else if (path.StartsWith("avatar/") && path.EndsWith(".png"))
+        else if ((path.StartsWith("avatar/") || path.StartsWith("icon/")) && path.EndsWith(".png"))
         {
             body = Png(path.Aggregate(17, (h, c) => h * 31 + c));
             type = "image/png";
             note = "png";
+        }
+        else if (path.StartsWith("download/"))
+        {
+            // The file to install: a package stand-in, its bytes made from its name.
+            body = Encoding.UTF8.GetBytes(string.Concat(Enumerable.Repeat(path + "\n", 1000)));
+            type = "application/vnd.android.package-archive";
+            note = "file";
         }
         else if (path == "")
         {
@@ -117,6 +124,7 @@ public class GameServer : IDisposable
             return Ok(new JsonData { ["token"] = np.Token });
         }
         if (endpoint == "GetGameConfigData") return Config(q);
+        if (endpoint == "GetRecommendData") return Recommend();
         if (!players.TryGetValue(token, out Player p)) return Fail(200001, "token invalid");
         if (p.Day != DateTime.Now.Date) { p.Day = DateTime.Now.Date; p.Today = 0; }
         switch (endpoint)
@@ -213,7 +221,7 @@ public class GameServer : IDisposable
             foreach (string key in q["topics"].ToString().Split(','))
             {
                 if (cfg.ContainsKey(key)) data[key] = cfg[key];
-                if (key == "needVersions") data["zcwzqDownLoadUrl"] = cfg["zcwzqDownLoadUrl"];
+                if (key == "needVersions") data["zcwzqDownLoadUrl"] = Url(cfg["zcwzqDownLoadUrl"].ToString());
             }
             data["needReStartApp"] = cfg["needReStartApp"];
         }
@@ -221,6 +229,24 @@ public class GameServer : IDisposable
         r["status"] = 1;
         return r;
     }
+
+    /// <summary>The recommended games of recommendGames, their icon and file paths made into this server's URLs.</summary>
+    JsonData Recommend()
+    {
+        var list = new JsonData();
+        list.SetJsonType(JsonType.Array);
+        foreach (JsonData game in cfg["recommendGames"])
+        {
+            var g = JsonMapper.ToObject(game.ToJson());
+            g["icon_url"] = Url(g["icon_url"].ToString());
+            g["download_url"] = Url(g["download_url"].ToString());
+            list.Add(g);
+        }
+        return new JsonData { ["status"] = 1, ["code"] = 200000, ["message"] = "ok", ["data"] = list };
+    }
+
+    /// <summary>A path on this server as a full URL; a full URL (or none) as it is.</summary>
+    string Url(string u) => u == "" || u.Contains("://") ? u : $"http://127.0.0.1:{port}/{u}";
 
     int FakeFor(int reward) => Math.Max(1, (int)(reward * Num(cfg["FakePerReward"])));
 

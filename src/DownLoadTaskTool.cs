@@ -48,6 +48,7 @@ public class DownLoadTaskTool : UnityDoDesSingle<DownLoadTaskTool>
     {
         IsAccomplish = false;
         UnityDoDesSingle<GameDataManager>.Get.GameDataModel.AccomplishDownLoadTaskNum++;
+        UnityDoDesSingle<HttpTool>.Get.AddPacket(AwardHbMoney);
         UnityDoDesSingle<GameDataManager>.Get.AddHb(AwardHbMoney, true);
         Tooltip.ShowTooltip($"获得{AwardHbMoney}元宝");
         refreshView?.Invoke(false);

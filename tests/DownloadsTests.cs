@@ -11,6 +11,37 @@ public class DownloadsTests
     static void Click(string path) => GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
 
     [Fact]
+    public void DownloadTaskGoesFromStartToInstalledToClaimedAndStopsAtFiveADay()
+    {
+        using var server = TestHost.Server();
+        UnityDoDesSingle<AdManager>.Get.InitializeAllAd();
+        DownLoadTaskTool tool = UnityDoDesSingle<DownLoadTaskTool>.Get;
+        DownLoadTaskPanel panel = UnityDoDesSingle<UIManager>.Get.OpenUI<DownLoadTaskPanel>();
+        Click("UIRoot/DownLoadTaskPanel/start");
+        Assert.True(UnityDoDesSingle<AdManager>.Get.isDownLoadTask);
+
+        tool.gameObject.SendMessage("OnApplicationFocus", true);
+        Assert.False(tool.IsAccomplish);
+        AndroidDevice.Settings["IsInstallTaskApp"] = true;
+        tool.gameObject.SendMessage("OnApplicationFocus", true);
+        AndroidDevice.Settings.Remove("IsInstallTaskApp");
+        Assert.True(tool.IsAccomplish);
+        Assert.Same(panel.get, panel.start.GetComponent<Image>().sprite);
+
+        Click("UIRoot/DownLoadTaskPanel/start");
+        Assert.False(tool.IsAccomplish);
+        Assert.Equal(1, JsonTool.Read<GameDataModel>().AccomplishDownLoadTaskNum);
+        Assert.Equal(tool.AwardHbMoney, UnityDoDesSingle<GameDataManager>.Get.HbMoney);
+        Assert.Equal("今日剩余4次", panel.tooltip.text);
+        Assert.Same(panel.s, panel.start.GetComponent<Image>().sprite);
+
+        UnityDoDesSingle<GameDataManager>.Get.GameDataModel.AccomplishDownLoadTaskNum = 5;
+        UnityDoDesSingle<AdManager>.Get.isDownLoadTask = false;
+        Click("UIRoot/DownLoadTaskPanel/start");
+        Assert.False(UnityDoDesSingle<AdManager>.Get.isDownLoadTask);
+    }
+
+    [Fact]
     public void DownLoadInstallStoresTheServedBytesAndAsksToInstall()
     {
         using var server = TestHost.Server();

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -58,7 +59,8 @@ public static class Player
                         AndroidDevice.Settings[kv[0]] = kv[1];
                         break;
                     case "resume":
-                        foreach (var go in All()) go.SendMessage("OnApplicationFocus", true);
+                        foreach (var go in All().Where(g => g.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod("OnApplicationFocus", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)))
+                            go.SendMessage("OnApplicationFocus", true);
                         break;
                     default: Console.WriteLine("commands: click PATH | tree [PATH] | wait SECONDS | wxcode CODE | android SETTING VALUE | resume | quit"); break;
                 }

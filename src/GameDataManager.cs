@@ -126,5 +126,8 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
         model.DayWithdrawNum = 0;
         model.LastResetDay = DateTime.Today;
         JsonTool.Save(model);
+        // 打工次数
+        Get.GoWorkModel.goWorkNum = new GoWorkModel().goWorkNum;
+        JsonTool.Save(Get.GoWorkModel);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class SingInManager : UnityDoDesSingle<SingInManager>
 {
-    List<int> SingInAward;
+    public List<int> SingInAward;
     List<int> OnlineRewards;
     public SingInManager()
     {

@@ -115,6 +115,7 @@ public class DailyTests
         Assert.Equal(OnLineAward.MaxNum - 1, award.GetresidueDegree());
         OnLineAward.DailyReset();
         Assert.Equal(OnLineAward.MaxNum, award.GetresidueDegree());
+        OnLineAward.WaitTime = 180;
     }
 
     [Fact]

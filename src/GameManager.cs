@@ -133,6 +133,8 @@ public class GameManager : UnityDoDesSingle<GameManager>
     {
         if (!UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsFinishGuide)
         {
+            // 引导在红包之前开始: opening the red packet records the guide as finished, and it shows above the mask
+            FindObjectOfType<GatherCore>().Isguid();
             UnityDoDesSingle<UIManager>.Get.OpenUI<OpenHbPanel>();
         }
     }

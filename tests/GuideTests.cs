@@ -15,13 +15,7 @@ public class GuideTests
     public void NewPlayerGetsTheGuideUnderTheRedPacketAndAReturningOneNone()
     {
         using var server = TestHost.Server();
-        Engine.Scenes[1] = () => new GameObject("GameManager").AddComponent<GameManager>();
-        AndroidDevice.Handlers["WXLogin"] = a => { GameObject.Find((string)a[0]).SendMessage((string)a[1], "code-guide"); return null; };
-        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
-        TestHost.Until(() => Find("WXLoginPlane/login") != null);
-        Click("WXLoginPlane/login");
-        TestHost.Until(() => Find("OpenHbPanel") != null);
-
+        AwardTests.StartAndLogIn();
         Assert.True(Guide.IsGuid());
         Assert.True(Shown("MaskPanel/MutiRect") && Shown("MaskPanel/tip0"));
         Assert.True(Find("OpenHbPanel").transform.GetSiblingIndex() > Find("MaskPanel").transform.GetSiblingIndex());
@@ -34,6 +28,26 @@ public class GuideTests
         Engine.Run(0.3f);
         Assert.False(Guide.IsGuid());
         Assert.False(Shown("MaskPanel/MutiRect") || Shown("OpenHbPanel"));
+    }
+
+    [Fact]
+    public void StartGuidShowsTheStepsMaskAndTooltipAndHidesTheLastTooltip()
+    {
+        using var server = TestHost.Server();
+        AwardTests.StartAndLogIn();
+        Image bg = Guide.MutiRect.bg.GetComponent<Image>();
+        Assert.True(Shown("MaskPanel/MutiRect") && Shown("MaskPanel/tip0"));
+        Assert.Equal("Circle_Sprite", bg.sprite.name);
+
+        // The golden cell, then the award it is claimed in.
+        Click("MainPlane/core/grids/9/get_button");
+        UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData { hbMoney = 20, getEnmu = GetEnmu.Confirm });
+        Assert.True(Shown("MaskPanel/tip1") && !Shown("MaskPanel/tip0"));
+        Assert.Equal("Rect_Sprite", bg.sprite.name);
+
+        Click("AwardPanel/kuang/getAward");
+        Assert.Equal(2, Guide.CurrId);
+        Assert.True(Shown("MaskPanel/tip2") && !Shown("MaskPanel/tip1"));
     }
 
     [Fact]

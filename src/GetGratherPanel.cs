@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 收集能量的奖励: shows the cell's kind and the amount GatherPrice gives for it, paid as red packet
-/// coins when claimed.
+/// coins when claimed in AwardPanel.
 /// </summary>
 public class GetGratherPanel : BaseUI
 {
@@ -18,11 +18,20 @@ public class GetGratherPanel : BaseUI
     public override void Init()
     {
         base.Init();
+        // The claim goes through AwardPanel, whose confirm pays and moves the guide on.
         get_button.onClick.AddListener(() =>
         {
-            UnityDoDesSingle<HttpTool>.Get.AddPacket(hbNum);
-            UnityDoDesSingle<GameDataManager>.Get.AddHb(hbNum, false);
             UnityDoDesSingle<UIManager>.Get.HideUI<GetGratherPanel>();
+            UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData
+            {
+                hbMoney = hbNum,
+                getEnmu = GetEnmu.Confirm,
+                GetAction = (hb, gold) =>
+                {
+                    UnityDoDesSingle<HttpTool>.Get.AddPacket(hb);
+                    UnityDoDesSingle<GameDataManager>.Get.AddHb(hb, false);
+                }
+            });
         });
     }
 

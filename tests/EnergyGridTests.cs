@@ -24,6 +24,7 @@ public class EnergyGridTests
             Assert.InRange(paid, lo, hi - 1);
             Assert.Equal(GridItemEnum.Null, Cells[cell]);
             AwardTests.Click("UIRoot/GetGratherPanel/get_button");
+            AwardTests.Click("UIRoot/AwardPanel/kuang/getAward");
             Engine.Run(0.5f);
             Assert.Equal(hb + paid, UnityDoDesSingle<GameDataManager>.Get.HbMoney);
         }

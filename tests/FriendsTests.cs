@@ -43,6 +43,7 @@ public class FriendsTests
         Click("UIRoot/FriendGridsPanel/get_button");
         TestHost.Until(() => Shown("UIRoot/GetGratherPanel"));
         Click("UIRoot/GetGratherPanel/get_button");
+        Click("UIRoot/AwardPanel/kuang/getAward");
         Assert.True(UnityDoDesSingle<GameDataManager>.Get.HbMoney > hb);
 
         NewPlayer();

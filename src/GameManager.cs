@@ -102,7 +102,6 @@ public class GameManager : UnityDoDesSingle<GameManager>
         IsGoMain = true;
         UnityDoDesSingle<UIManager>.Get.OpenUI<HomeMainPlane>();
         UnityDoDesSingle<UIManager>.Get.OpenUI<MenuPanel>();
-        FindObjectOfType<CoreBase>().Init();
         StartCoroutine(UnityDoDesSingle<GoWorkPanle>.Get.UpdateGame());
         UnityDoDesSingle<OffLineTimer>.Get.Init();
 
@@ -114,7 +113,7 @@ public class GameManager : UnityDoDesSingle<GameManager>
         }
         else
         {
-            http.Sion(OpenGuideHb);
+            http.Sion(LoginOver);
             http.RefreshWebDownLoadTaskData();
         }
 
@@ -129,10 +128,12 @@ public class GameManager : UnityDoDesSingle<GameManager>
     }
 
     /// <summary>
-    /// 登录完成后: 未完成新手引导的玩家打开新手红包
+    /// 登录完成后: the energy grid starts from the saved one, and a player who has not finished the
+    /// guide gets it with the first red packet.
     /// </summary>
-    public void OpenGuideHb()
+    public void LoginOver()
     {
+        FindObjectOfType<CoreBase>().Init();
         if (!UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsFinishGuide)
         {
             // 引导在红包之前开始: opening the red packet records the guide as finished, and it shows above the mask

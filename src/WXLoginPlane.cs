@@ -42,7 +42,7 @@ public class WXLoginPlane : BaseUI
         {
             IsLogin = false;
             UnityDoDesSingle<UIManager>.Get.HideUI<WXLoginPlane>();
-            GameManager.Ins.OpenGuideHb();
+            GameManager.Ins.LoginOver();
         });
     }
 }

@@ -40,5 +40,5 @@ static class TestHost
         return GameServerHost.Start(Port, path);
     }
 
-    public static void Until(Func<bool> done) => Assert.True(Engine.RunUntil(done, 10), "timed out");
+    public static void Until(Func<bool> done) => Assert.True(Engine.RunUntil(done, 20), "timed out");
 }

@@ -67,9 +67,11 @@ public class LuckyTruntableControllerScript : MonoBehaviour
         {
             isTurning = false;
             UnityDoDesSingle<UIManager>.Get.GetPanel<HomeMainPlane>().hongdian1.SetActive(num > 0);
+            int award = (int)GameManager.GetCommonGetHb();
+            UnityDoDesSingle<HttpTool>.Get.AddPacket(award);
             UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData
             {
-                hbMoney = (int)GameManager.GetCommonGetHb(),
+                hbMoney = award,
                 getEnmu = GetEnmu.Direct,
             });
         }, TurnTime));

@@ -84,6 +84,8 @@ public class SinginCanvas : BaseUI
         // An upload carrying "sign" signs the player in on the server (once a day).
         UnityDoDesSingle<HttpTool>.Get.UploadingGameData(new JsonData { ["sign"] = ContinuousSignIn.SignDay });
         Refresh();
+        // The server books the red packet coins, as HbAwardPanel's claim does.
+        UnityDoDesSingle<HttpTool>.Get.AddPacket(award);
         UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData
         {
             hbMoney = award,

@@ -43,6 +43,7 @@ public class DailyTests
         TestHost.Until(() => done);
         Assert.Equal(1, ContinuousSignIn.SignDay);
         Assert.True(SinginCanvas.IsSignToday);
+        Assert.Equal(hb + 40, Data.HbMoney);
 
         ContinuousSignIn.LateSignTimeLong = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds();
         UI.OpenUI<SinginCanvas>();

@@ -162,6 +162,7 @@ public class GameManager : UnityDoDesSingle<GameManager>
         }
         model.IsGoSetting = false;
         JsonTool.Save(model);
+        UnityDoDesSingle<HttpTool>.Get.AddPacket(HBCheatsAward);
         UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData
         {
             hbMoney = HBCheatsAward,

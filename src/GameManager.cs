@@ -88,8 +88,8 @@ public class GameManager : UnityDoDesSingle<GameManager>
     }
 
     /// <summary>
-    /// 游戏启动: managers, daily reset, home screen, login, ads, update checks, music and the new
-    /// player's red packet.
+    /// 游戏启动: managers, daily reset, home screen, login (then LoginOver), ads, update checks and
+    /// music.
     /// </summary>
     void Start()
     {

@@ -24,7 +24,7 @@ public class TaskPanel : BaseUI
         {
             UnityDoDesSingle<UIManager>.Get.HideUI<TaskPanel>();
         });
-        UnityDoDesSingle<TaskManager>.Get.RefreshTaskTotip += (num) => Refresh();
+        UnityDoDesSingle<TaskManager>.Get.RefreshTaskTotip += (num) => { if (gameObject.activeInHierarchy) Refresh(); };
     }
 
     public override void Open(BaseUIData data = null)

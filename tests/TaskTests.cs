@@ -59,6 +59,22 @@ public class TaskTests
     }
 
     [Fact]
+    public void VideosStillPayAfterTheTaskListWasOpenedAndClosed()
+    {
+        using var server = TestHost.Server(Config);
+        AwardTests.StartAndLogIn();
+        AwardTests.Click("UIRoot/MenuPanel/task");
+        AwardTests.Click("UIRoot/TaskPanel/back");
+        for (int video = 1; video <= 2; video++)
+        {
+            float award = 0;
+            UnityDoDesSingle<AdManager>.Get.ShowRewardAd((hb, gold) => award = hb);
+            TestHost.Until(() => award > 0);
+        }
+        Assert.Equal("2/10", Find(201).GetProgress());
+    }
+
+    [Fact]
     public void RefreshTaskMovesOnlyTasksWithThatSignUpToTheTarget()
     {
         Tasks.RefreshTask(new TaskArgs() { sign = "play", amount = 2 });

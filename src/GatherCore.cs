@@ -427,8 +427,9 @@ public class GatherCore : CoreBase
     public void GetAll()
     {
         Debug.Log("获取所有能量");
-        // Collects every grid item; the one that empties the grid starts the next wave.
-        for (int i = 0; i < _gridItems.Length; i++)
+        // Collects every grid item; the one that empties the grid starts the next wave, and the
+        // collecting stops there.
+        for (int i = 0; i < _gridItems.Length && GameCoreDataModel.GatherDataModel.gridItemEnums != null; i++)
         {
             Get(i);
             _gridItems[i].Init(GridItemEnum.Null);

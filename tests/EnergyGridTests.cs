@@ -35,7 +35,7 @@ public class EnergyGridTests
     {
         using var server = TestHost.Server();
         AwardTests.StartAndLogIn();
-        AwardTests.Click("UIRoot/MainPlane/core/getAll");
+        AwardTests.Click("UIRoot/MainPlane/core/grids/getAll");
         Assert.All(Core.GetComponentsInChildren<HomeGridItem>(true), c => Assert.False(c.item_image.enabled));
         Assert.False(string.IsNullOrEmpty(GatherCore.GameCoreDataModel.NextHatchTime));
         Assert.True(Core.transform.Find("intervalParent").gameObject.activeSelf);
@@ -43,16 +43,34 @@ public class EnergyGridTests
     }
 
     [Fact]
+    public void GetAllAfterTheLastCellWasTakenByHandStartsTheCountdownThatASecondStartBringsBack()
+    {
+        using var server = TestHost.Server();
+        AwardTests.StartAndLogIn();
+        AwardTests.Click("UIRoot/MainPlane/core/grids/11/get_button");
+        if (Cells[11] != GridItemEnum.Null) AwardTests.Click("UIRoot/HbNewAwardPanel/back_button");
+        AwardTests.Click("UIRoot/MainPlane/core/grids/getAll");
+        Assert.True(Core.transform.Find("intervalParent").gameObject.activeSelf);
+        Engine.Run(1);
+
+        TestHost.Restart();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        TestHost.Until(() => UnityDoDesSingle<GameDataManager>.Get.isone);
+        Assert.Null(Cells);
+        Assert.True(Core.transform.Find("intervalParent").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void SpeedUpAfterAVideoGivesAFreshGridUntilTheDailyMax()
     {
         using var server = TestHost.Server(@"{""DaySpeedUpNumMax"":1}");
         AwardTests.StartAndLogIn();
-        AwardTests.Click("UIRoot/MainPlane/core/getAll");
+        AwardTests.Click("UIRoot/MainPlane/core/grids/getAll");
         AwardTests.Click("UIRoot/MainPlane/core/intervalParent/speedUp");
         TestHost.Until(() => GatherCore.GameCoreDataModel.SpeedUpNum == 1 && Core.transform.Find("grids").gameObject.activeSelf);
         Assert.Equal(12, Cells.Count(c => c != GridItemEnum.Null));
 
-        AwardTests.Click("UIRoot/MainPlane/core/getAll");
+        AwardTests.Click("UIRoot/MainPlane/core/grids/getAll");
         AwardTests.Click("UIRoot/MainPlane/core/intervalParent/speedUp");
         Engine.Run(1.5f);
         Assert.Equal(1, GatherCore.GameCoreDataModel.SpeedUpNum);

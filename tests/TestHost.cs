@@ -23,11 +23,17 @@ static class TestHost
     /// <summary>A new engine and an empty save, with GatherCore's start-up flags as a new process has them.</summary>
     public static void Fresh()
     {
+        Restart();
+        if (Directory.Exists(Engine.DataPath)) Directory.Delete(Engine.DataPath, true);
+        Directory.CreateDirectory(Engine.DataPath);
+    }
+
+    /// <summary>A new engine on the same save, with GatherCore's start-up flags as a new process has them.</summary>
+    public static void Restart()
+    {
         Engine.Reset();
         foreach (var flag in new[] { "isDailyReset", "NeedRest", "isInitGameData" })
             typeof(GatherCore).GetField(flag, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        if (Directory.Exists(Engine.DataPath)) Directory.Delete(Engine.DataPath, true);
-        Directory.CreateDirectory(Engine.DataPath);
     }
 
     /// <summary>The server stand-in with its config.json, the given keys replaced.</summary>

@@ -72,13 +72,13 @@ public static class Player
     static GameObject[] All() => SceneManager.GetActiveScene().GetRootGameObjects()
         .SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToArray();
 
-    /// <summary>A touch: the button at the path must be active and interactable.</summary>
+    /// <summary>A touch: the button at the path must be active and interactable; a handler's exception is logged, as Unity's event system does.</summary>
     static void Click(string path)
     {
         var go = GameObject.Find(path);
         var button = go == null ? null : go.GetComponent<Button>();
         if (button == null || !button.interactable) Console.WriteLine($"no touchable button at {path}");
-        else button.onClick.Invoke();
+        else try { button.onClick.Invoke(); } catch (Exception e) { UnityEngine.Debug.LogException(e); }
     }
 
     /// <summary>The screen: active objects under the path, with their texts.</summary>

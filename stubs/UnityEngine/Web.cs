@@ -63,6 +63,7 @@ namespace UnityEngine.Networking
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         static readonly HttpClient s_Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+        static readonly Dictionary<string, Task> s_Connections = new Dictionary<string, Task>();
         readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         Dictionary<string, string> m_ResponseHeaders;
 
@@ -100,10 +101,15 @@ namespace UnityEngine.Networking
             foreach (var kv in m_Headers.Where(h => !h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)))
                 msg.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
             var cts = new CancellationTokenSource(TimeSpan.FromSeconds(100));
+            // One keep-alive connection per host, as a phone keeps: a request goes once the one before it is answered.
+            var answered = new TaskCompletionSource();
+            Task previous;
+            lock (s_Connections) { s_Connections.TryGetValue(target.Authority, out previous); s_Connections[target.Authority] = answered.Task; }
             Task.Run(async () =>
             {
                 try
                 {
+                    if (previous != null) await previous;
                     using var resp = await s_Client.SendAsync(msg, cts.Token);
                     var data = await resp.Content.ReadAsByteArrayAsync(cts.Token);
                     var headers = resp.Headers.Concat(resp.Content.Headers).ToDictionary(h => h.Key, h => string.Join(", ", h.Value), StringComparer.OrdinalIgnoreCase);
@@ -114,6 +120,7 @@ namespace UnityEngine.Networking
                 {
                     Engine.Post(() => Finish(op, 0, null, null, e is OperationCanceledException ? "Request timeout" : "Cannot connect to destination host"));
                 }
+                finally { answered.SetResult(); }
             });
             return op;
         }

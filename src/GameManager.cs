@@ -147,6 +147,7 @@ public class GameManager : UnityDoDesSingle<GameManager>
         if (focus)
         {
             GetCheatsAward();
+            UnityDoDesSingle<HttpTool>.Get.RefreshReStartApp();
         }
     }
 

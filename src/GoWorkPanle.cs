@@ -283,6 +283,7 @@ public class GoWorkPanle : BaseUI
             {
                 isget = false;
                 GoWorkModel.isWork = false;
+                UnityDoDesSingle<HttpTool>.Get.AddPacket(5000);
                 UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData
                 {
                     hbMoney = 5000,

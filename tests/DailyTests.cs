@@ -54,13 +54,21 @@ public class DailyTests
     }
 
     [Fact]
-    public void GoWorkRunsAnHourOfNetworkTimeThenPaysThroughAVideo()
+    public void GoWorkRunsAnHourOfNetworkTimeThenPaysThroughAVideoOnTheServer()
     {
         using var server = TestHost.Server();
         Environment.SetEnvironmentVariable("UNITY_HOST_MAP", $"quan.suning.com=127.0.0.1:{TestHost.Port}");
         GameManager.IsHaveWifi = AdManager.IsExemptAd = true;
         try
         {
+            HttpTool http = UnityDoDesSingle<HttpTool>.Get;
+            bool done = false;
+            http.Register(() => http.Wxbind("code-work", () => done = true));
+            TestHost.Until(() => done);
+            Engine.Run(0.3f);
+            int hb = Data.HbMoney;
+            // A player past the guide: the home view opens no first red packet.
+            Data.GameDataModel.IsFinishGuide = true;
             // The home view starts GameManager, which runs GoWorkPanle.UpdateGame.
             UI.OpenUI<HomeMainPlane>();
             GoWorkPanle panel = UI.OpenUI<GoWorkPanle>();
@@ -72,9 +80,16 @@ public class DailyTests
             Data.GoWorkModel.Accomplish = DateTime.Now.AddSeconds(-1).ToString();
             TestHost.Until(() => panel.tootipImage.gameObject.activeSelf);
             Click("UIRoot/GoWorkPanle/goWork_but");
-            Assert.Equal(5000, Data.HbMoney);
+            Assert.Equal(hb + 5000, Data.HbMoney);
             Click("UIRoot/AwardPanel/kuang/getAward");
             Assert.False(JsonTool.Read<GoWorkModel>().isWork);
+
+            // The server keeps the 5000; the next login reads it back.
+            Engine.Run(0.3f);
+            done = false;
+            http.Sion(() => done = true);
+            TestHost.Until(() => done);
+            Assert.Equal(hb + 5000, Data.HbMoney);
         }
         finally
         {

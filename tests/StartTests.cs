@@ -73,6 +73,28 @@ public class StartTests
     }
 
     [Fact]
+    public void TheRestartNoticeShowsWhenThePlayerComesBackNotAtStart()
+    {
+        bool restarted = false;
+        AndroidDevice.Handlers["ReStartApp"] = a => restarted = true;
+        GameObject game = new GameObject("GameManager");
+        void Phase(int needReStartApp, System.Action act)
+        {
+            using var server = TestHost.Server($@"{{""needReStartApp"":{needReStartApp}}}");
+            act();
+            Engine.Run(3);
+        }
+        Phase(1, () => game.AddComponent<GameManager>());
+        Assert.False(restarted);
+        Phase(0, () => game.SendMessage("OnApplicationFocus", true));
+        Phase(1, () => game.SendMessage("OnApplicationFocus", true));
+        Assert.True(restarted);
+        restarted = false;
+        Phase(1, () => game.SendMessage("OnApplicationFocus", true));
+        Assert.False(restarted);
+    }
+
+    [Fact]
     public void GameStartsToTheHomeScreenAndLogsInWithTheSavedToken()
     {
         using var server = TestHost.Server();

@@ -72,13 +72,17 @@ public static class Player
     static GameObject[] All() => SceneManager.GetActiveScene().GetRootGameObjects()
         .SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToArray();
 
-    /// <summary>A touch: the button at the path must be active and interactable; a handler's exception is logged, as Unity's event system does.</summary>
+    /// <summary>A touch: the button (or toggle, which it switches) at the path must be active and interactable; a
+    /// handler's exception is logged, as Unity's event system does.</summary>
     static void Click(string path)
     {
         var go = GameObject.Find(path);
         var button = go == null ? null : go.GetComponent<Button>();
-        if (button == null || !button.interactable) Console.WriteLine($"no touchable button at {path}");
-        else try { button.onClick.Invoke(); } catch (Exception e) { UnityEngine.Debug.LogException(e); }
+        var toggle = go == null ? null : go.GetComponent<Toggle>();
+        Action touch = button != null && button.interactable ? button.onClick.Invoke
+            : toggle != null && toggle.interactable ? () => toggle.isOn = !toggle.isOn : null;
+        if (touch == null) Console.WriteLine($"no touchable button or toggle at {path}");
+        else try { touch(); } catch (Exception e) { UnityEngine.Debug.LogException(e); }
     }
 
     /// <summary>The screen: active objects under the path, with their texts.</summary>

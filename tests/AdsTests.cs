@@ -15,7 +15,6 @@ public class AdsTests
         GameManager.IsHaveWifi = true;
     }
 
-    static HttpTool Http => UnityDoDesSingle<HttpTool>.Get;
     static AdManager Ads => UnityDoDesSingle<AdManager>.Get;
     static GameDataModel Model => UnityDoDesSingle<GameDataManager>.Get.GameDataModel;
     static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
@@ -23,9 +22,7 @@ public class AdsTests
     /// <summary>A signed-in player with the home UIRoot and every ad loaded, as GameManager.Start leaves them.</summary>
     static void Start()
     {
-        bool done = false;
-        Http.Register(() => Http.Wxbind("code-ads", () => done = true));
-        TestHost.Until(() => done);
+        TestHost.SignIn("code-ads");
         _ = UnityDoDesSingle<UIManager>.Get.UIRoot;
         Ads.InitializeAllAd();
         TestHost.Until(() => ATNativeAd.Instance.hasAdReady("Native") && ATInterstitialAd.Instance.hasInterstitialAdReady("FullScreen")

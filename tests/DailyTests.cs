@@ -21,10 +21,7 @@ public class DailyTests
     public void SignInPaysOncePerDayAndANewDayContinuesTheStreak()
     {
         using var server = TestHost.Server();
-        HttpTool http = UnityDoDesSingle<HttpTool>.Get;
-        bool done = false;
-        http.Register(() => http.Wxbind("code-sign", () => done = true));
-        TestHost.Until(() => done);
+        TestHost.SignIn("code-sign");
         Engine.Run(0.3f);
         int hb = Data.HbMoney;
 
@@ -38,9 +35,7 @@ public class DailyTests
         // The server keeps the sign-in; the next login reads it back.
         Engine.Run(0.3f);
         ContinuousSignIn.SignDay = 0;
-        done = false;
-        http.Sion(() => done = true);
-        TestHost.Until(() => done);
+        TestHost.SignInAgain();
         Assert.Equal(1, ContinuousSignIn.SignDay);
         Assert.True(SinginCanvas.IsSignToday);
         Assert.Equal(hb + 40, Data.HbMoney);
@@ -61,10 +56,7 @@ public class DailyTests
         GameManager.IsHaveWifi = AdManager.IsExemptAd = true;
         try
         {
-            HttpTool http = UnityDoDesSingle<HttpTool>.Get;
-            bool done = false;
-            http.Register(() => http.Wxbind("code-work", () => done = true));
-            TestHost.Until(() => done);
+            TestHost.SignIn("code-work");
             Engine.Run(0.3f);
             int hb = Data.HbMoney;
             // A player past the guide: the home view opens no first red packet.
@@ -86,9 +78,7 @@ public class DailyTests
 
             // The server keeps the 5000; the next login reads it back.
             Engine.Run(0.3f);
-            done = false;
-            http.Sion(() => done = true);
-            TestHost.Until(() => done);
+            TestHost.SignInAgain();
             Assert.Equal(hb + 5000, Data.HbMoney);
         }
         finally

@@ -26,10 +26,7 @@ public class FriendsTests
     public void MenuOpensTheListAndAStealPaysAndIsKeptByTheServer()
     {
         using var server = TestHost.Server();
-        var http = UnityDoDesSingle<HttpTool>.Get;
-        bool done = false;
-        http.Register(() => http.Wxbind("code-friends", () => done = true));
-        TestHost.Until(() => done);
+        TestHost.SignIn("code-friends");
         UnityDoDesSingle<UIManager>.Get.OpenUI<MenuPanel>();
 
         Click("UIRoot/MenuPanel/TpButton");
@@ -47,9 +44,7 @@ public class FriendsTests
         Assert.True(UnityDoDesSingle<GameDataManager>.Get.HbMoney > hb);
 
         NewPlayer();
-        done = false;
-        http.Sion(() => done = true);
-        TestHost.Until(() => done);
+        TestHost.SignInAgain();
         Assert.Equal(1, Friends.GetFriendModels()[0].stealNum);
         Assert.Equal(items[0].name_text.text, Friends.GetFriendModels()[0].name);
     }

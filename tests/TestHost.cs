@@ -46,5 +46,22 @@ static class TestHost
         return GameServerHost.Start(Port, path);
     }
 
+    /// <summary>A new player registered and signed in through WeChat with the code.</summary>
+    public static void SignIn(string code)
+    {
+        HttpTool http = UnityDoDesSingle<HttpTool>.Get;
+        bool done = false;
+        http.Register(() => http.Wxbind(code, () => done = true));
+        Until(() => done);
+    }
+
+    /// <summary>The next login (Sion): what the server keeps is read back.</summary>
+    public static void SignInAgain()
+    {
+        bool done = false;
+        UnityDoDesSingle<HttpTool>.Get.Sion(() => done = true);
+        Until(() => done);
+    }
+
     public static void Until(Func<bool> done) => Assert.True(Engine.RunUntil(done, 20), "timed out");
 }

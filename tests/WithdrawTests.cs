@@ -13,9 +13,7 @@ public class WithdrawTests
     /// <summary>A signed-in player with that red-packet balance, on the withdraw panel the home button opens.</summary>
     static void OpenWithBalance(int packet)
     {
-        bool done = false;
-        Http.Register(() => Http.Wxbind("code-w", () => done = true));
-        TestHost.Until(() => done);
+        TestHost.SignIn("code-w");
         if (packet > 0) { Http.AddPacket(packet); TestHost.Until(() => Data.HbMoney == packet); }
         GameManager.IsHaveWifi = true;
         UnityDoDesSingle<UIManager>.Get.GetPanel<MenuPanel>().OpenWPanel();

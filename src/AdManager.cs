@@ -162,10 +162,11 @@ public class AdManager : UnityDoDesSingle<AdManager>
     /// </summary>
     public bool ShowBanner(int showenum = 0)
     {
-        // Shows a banner only when the SDK reports one ready, and counts it toward the daily
-        // banner tally before showing. The return value tells callers whether something was shown,
-        // so feed and interstitial fallbacks can chain on it.
-        if(UnityDoDesSingle<ATSDKManager>.Get.BannerScenes.adReady())
+        // Shows a banner only when the SDK reports one ready and the daily banner cap is not
+        // reached, and counts it toward the daily banner tally before showing. The return value
+        // tells callers whether something was shown, so feed and interstitial fallbacks can chain
+        // on it.
+        if(UnityDoDesSingle<ATSDKManager>.Get.BannerScenes.adReady() && UnityDoDesSingle<GameDataManager>.Get.GameDataModel.bannerDayNum < AdConfig.BannerDayMax)
         {
             UnityDoDesSingle<GameDataManager>.Get.GameDataModel.bannerDayNum++;
             // Persists the incremented daily count at once, so a crash or restart does not reset
@@ -497,7 +498,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
         StartCoroutine(Tool.DelayedAction(() =>
         {
             // The lock is released before SelectAd runs, so the interval check and a failed load
-            // both leave the button usable again.
+            // both leave the button usable again; a video that shows takes it until it closes.
             isBeReawrd = false;
             
             SelectAd();
@@ -741,6 +742,10 @@ public class AdManager : UnityDoDesSingle<AdManager>
         if (!UnityDoDesSingle<ATSDKManager>.Get.vidoeScenes.showVideo())
         {
             Tooltip.ShowTooltip("广告未加载完成,请再次点击");
+        }
+        else
+        {
+            isBeReawrd = true;
         }
 
         // Recorded even when showVideo fails, so the next attempt on the same platform still runs

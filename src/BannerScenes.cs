@@ -161,9 +161,9 @@ internal class BannerCallback : ATBannerAdListener
             Tool.GetActivity().Call("SNCCClick", new object[] { callbackInfo.network_placement_id, callbackInfo.network_firm_id, "BANNER" });
             Debug.Log("发送了 新的平台的点击消息" + callbackInfo.network_placement_id);
         }
-        // Event type 2 here, while full-screen callbacks use 5. int.Parse throws unless the
-        // price's string form is a whole number, and then no event is sent.
-        HttpTool.Get.AdEvent(callbackInfo.id, "click", 2, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), int.Parse(callbackInfo.adsource_price.ToString()));
+        // Event type 2 here, while full-screen callbacks use 5. The price is reported in whole
+        // units, its fractional part dropped.
+        HttpTool.Get.AdEvent(callbackInfo.id, "click", 2, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), (int)callbackInfo.adsource_price);
 
     }
 
@@ -187,7 +187,7 @@ internal class BannerCallback : ATBannerAdListener
             Tool.GetActivity().Call("SNCCTopOnShow", new object[] { callbackInfo.network_firm_id, "BANNER",callbackInfo.adunit_id,callbackInfo.network_placement_id,callbackInfo.adsource_price });
             Debug.Log("发送了 新的平台的展示消息" + callbackInfo.network_placement_id);
     }
-        HttpTool.Get.AdEvent(callbackInfo.id, "view", 2, callbackInfo.network_firm_id.ToString(),callbackInfo.network_placement_id.ToString(), int.Parse(callbackInfo.adsource_price.ToString()));
+        HttpTool.Get.AdEvent(callbackInfo.id, "view", 2, callbackInfo.network_firm_id.ToString(),callbackInfo.network_placement_id.ToString(), (int)callbackInfo.adsource_price);
 
     }
 

@@ -353,7 +353,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 return;
             }
             Tool.GetActivity().Call("SNCCLOGIN");
-            Tool.GetActivity().Call("SNCCSetUserId",GameDataManager.Get.GameDataModel.Token);
+            Tool.GetActivity().Call("SNCCSetUserId",Tool.GetAppDevice_id());
             try
             {
                 // A missing GuideIndex leaves IsFinishGuide unchanged and only logs an error.

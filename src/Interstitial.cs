@@ -73,7 +73,7 @@ public class EcpmDataManager
         }
 
         JsonEcpmFloorOption json2 = null;
-        // Video counts above 1000, or below 1 including 0, match no option, leaving json2 null.
+        // Video counts above 1000, or below 1 including 0, match no option and have no floor.
         for (var i = 0; i < json1.EcpmFloorOption_Arr.Count; i++)
         {
             var nameN = json1.EcpmFloorOption_Arr[i].lookVideoNumber.Split('-');
@@ -84,7 +84,7 @@ public class EcpmDataManager
                 json2 = json1.EcpmFloorOption_Arr[i];
             }
         }
-        return json2.option1RedPage;
+        return json2 == null ? 0 : json2.option1RedPage;
     }
 
     /// <summary>
@@ -98,8 +98,8 @@ public class EcpmDataManager
         JsonEcpmDivideInto json = null;
         List<JsonEcpmDivideInto> EcpmDivideInto_Arr = jsondata.EcpmDivideInto_Arr;//每日看视频ecpm
         UnityEngine.Debug.Log("JosnEcpmDateManager" + EcpmDivideInto_Arr.Count);
-        // Ranges are inclusive integers, so fractional ecpm between bands (for example 299.5) and
-        // values 300–399 match nothing and yield 0, leaving only the floor.
+        // Each range takes its whole numbers and the fractions up to the next one (299.5 is in
+        // 200-299); ecpm outside all ranges yields 0, leaving only the floor.
         for (var i = 0; i < EcpmDivideInto_Arr.Count; i++)
         {
             var nameN = EcpmDivideInto_Arr[i].ecpmNumber.Split('-');
@@ -133,7 +133,7 @@ public class EcpmDataManager
 
     private static bool GetSection(double current, int min, int max)
     {
-        if (current >= min && current <= max)
+        if (current >= min && current < max + 1)
         {
             return true;
         }
@@ -168,7 +168,7 @@ public class JosnEcpmDateManager
         // both use the current culture.
         EcpmDivideInto_Arr = new List<JsonEcpmDivideInto>
         {
-            new JsonEcpmDivideInto("400-1000", 0.25f.ToString(), 0.2f.ToString()),
+            new JsonEcpmDivideInto("300-1000", 0.25f.ToString(), 0.2f.ToString()),
             new JsonEcpmDivideInto("200-299", 0.3f.ToString(), 0.3f.ToString()),
             new JsonEcpmDivideInto("100-199", 0.35f.ToString(), 0.35f.ToString()),
             new JsonEcpmDivideInto("51-99", 0.5f.ToString(), 0.4f.ToString()),

@@ -94,9 +94,9 @@ public class fullScene:IAdLoad
                 Tool.GetActivity().Call("SNCCClick", new object[] { callbackInfo.network_placement_id, callbackInfo.network_firm_id, "INTERSTITIAL" });
                 Debug.Log("发送了 新的平台的点击消息" + callbackInfo.network_placement_id);
             }
-            // Event type 5 marks full-screen. As with banners, a non-integer price string makes
-            // int.Parse throw and the event is not sent.
-            HttpTool.Get.AdEvent(callbackInfo.id, "click", 5, callbackInfo.network_firm_id.ToString(),callbackInfo.network_placement_id.ToString(), int.Parse(callbackInfo.adsource_price.ToString()));
+            // Event type 5 marks full-screen. As with banners, the price is reported in whole
+            // units.
+            HttpTool.Get.AdEvent(callbackInfo.id, "click", 5, callbackInfo.network_firm_id.ToString(),callbackInfo.network_placement_id.ToString(), (int)callbackInfo.adsource_price);
 
         }
 
@@ -147,7 +147,7 @@ public class fullScene:IAdLoad
                 Tool.GetActivity().Call("SNCCTopOnShow", new object[] { callbackInfo.network_firm_id, "INTERSTITIAL", callbackInfo.adunit_id, callbackInfo.network_placement_id, callbackInfo.adsource_price });
                 Debug.Log("发送了 新的平台的展示消息" + callbackInfo.network_placement_id);
             }
-            HttpTool.Get.AdEvent(callbackInfo.id, "view", 5,callbackInfo.network_firm_id.ToString(),callbackInfo.network_placement_id.ToString(),  int.Parse(callbackInfo.adsource_price.ToString()));
+            HttpTool.Get.AdEvent(callbackInfo.id, "view", 5,callbackInfo.network_firm_id.ToString(),callbackInfo.network_placement_id.ToString(),  (int)callbackInfo.adsource_price);
 
         }
 

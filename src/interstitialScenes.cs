@@ -54,7 +54,7 @@ public class interstitialScenes : IAdLoad
             {
                 Tool.GetActivity().Call("SNCCClick", new object[] { callbackInfo.network_placement_id, callbackInfo.network_firm_id, "INTERSTITIAL" });
             }
-            HttpTool.Get.AdEvent(callbackInfo.id, "click", 3, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), int.Parse(callbackInfo.adsource_price.ToString()));
+            HttpTool.Get.AdEvent(callbackInfo.id, "click", 3, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), (int)callbackInfo.adsource_price);
         }
 
         public void onInterstitialAdShow(string placementId, ATCallbackInfo callbackInfo)
@@ -65,7 +65,7 @@ public class interstitialScenes : IAdLoad
                 Tool.GetActivity().Call("SNCCShow", new object[] { callbackInfo.network_placement_id, callbackInfo.network_firm_id, "INTERSTITIAL" });
                 Tool.GetActivity().Call("SNCCTopOnShow", new object[] { callbackInfo.network_firm_id, "INTERSTITIAL", callbackInfo.adunit_id, callbackInfo.network_placement_id, callbackInfo.adsource_price });
             }
-            HttpTool.Get.AdEvent(callbackInfo.id, "view", 3, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), int.Parse(callbackInfo.adsource_price.ToString()));
+            HttpTool.Get.AdEvent(callbackInfo.id, "view", 3, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), (int)callbackInfo.adsource_price);
         }
 
         /// <summary>

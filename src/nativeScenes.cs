@@ -92,7 +92,7 @@ public class nativeScenes : IAdLoad
                 Tool.GetActivity().Call("SNCCShow", new object[] { callbackInfo.network_placement_id, callbackInfo.network_firm_id, "NATIVE" });
                 Tool.GetActivity().Call("SNCCTopOnShow", new object[] { callbackInfo.network_firm_id, "NATIVE", callbackInfo.adunit_id, callbackInfo.network_placement_id, callbackInfo.adsource_price });
             }
-            HttpTool.Get.AdEvent(callbackInfo.id, "view", 4, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), int.Parse(callbackInfo.adsource_price.ToString()));
+            HttpTool.Get.AdEvent(callbackInfo.id, "view", 4, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), (int)callbackInfo.adsource_price);
         }
 
         public void onAdClicked(string placementId, ATCallbackInfo callbackInfo)
@@ -102,7 +102,7 @@ public class nativeScenes : IAdLoad
             {
                 Tool.GetActivity().Call("SNCCClick", new object[] { callbackInfo.network_placement_id, callbackInfo.network_firm_id, "NATIVE" });
             }
-            HttpTool.Get.AdEvent(callbackInfo.id, "click", 4, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), int.Parse(callbackInfo.adsource_price.ToString()));
+            HttpTool.Get.AdEvent(callbackInfo.id, "click", 4, callbackInfo.network_firm_id.ToString(), callbackInfo.network_placement_id.ToString(), (int)callbackInfo.adsource_price);
         }
 
         public void onAdCloseButtonClicked(string placementId, ATCallbackInfo callbackInfo)

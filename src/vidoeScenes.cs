@@ -32,7 +32,7 @@ public class vidoeScenes
     {
         if (UnityDoDesSingle<ATSDKManager>.Get.TopOnOptimize_SW)
         {
-            AndroidJavaObject snads = new AndroidJavaObject("com.sntech.ads.SNADS");
+            using AndroidJavaObject snads = new AndroidJavaObject("com.sntech.ads.SNADS");
             // With the switch on, the placement id returned by the Android SNADS class replaces
             // the default, and this happens on every load.
             mPlacementId_rewardvideo_all = snads.CallStatic<string>("getRewardVideoPlacementId", X1Config.RewardVideoPlacementId);
@@ -61,10 +61,9 @@ public class vidoeScenes
 
 
         Dictionary<string, string> mPlacementId_rewardvideoLocalInfo = new Dictionary<string, string>();
-        // The player's data goes to the SDK as one JSON string, next to the login token as user
-        // id.
+        // The player's data goes to the SDK as one JSON string, next to the device id as user id.
         mPlacementId_rewardvideoLocalInfo.Add("UserExtraData", datasone.ToJson());
-        mPlacementId_rewardvideoLocalInfo.Add("UserId", UnityDoDesSingle<GameDataManager>.Get.GameDataModel.Token);
+        mPlacementId_rewardvideoLocalInfo.Add("UserId", Tool.GetAppDevice_id());
         AnyThinkAds.Api.ATRewardedVideo.Instance.loadVideoAd(mPlacementId_rewardvideo_all, mPlacementId_rewardvideoLocalInfo);
     }
     /// <summary>
@@ -208,7 +207,7 @@ public class vidoeScenes
             UnityDoDesSingle<HttpTool>.Get.AdEvent(uuid, "view", 1,
                 callbackInfo.network_firm_id.ToString(), 
                 (callbackInfo.adunit_id).ToString(),
-                int.Parse(callbackInfo.adsource_price.ToString()));
+                (int)callbackInfo.adsource_price);
         }
         //广告播放完毕
         public void onRewardedVideoAdPlayEnd(string placementId, ATCallbackInfo callbackInfo)
@@ -220,6 +219,7 @@ public class vidoeScenes
         public void onRewardedVideoAdPlayFail(string placementId, string code, string message)
         {
             Debug.Log("Developer onRewardedVideoAdPlayFail------code:" + code + "---message:" + message);
+            UnityDoDesSingle<AdManager>.Get.isBeReawrd = false;
         }
         //广告关闭
         public void onRewardedVideoAdPlayClosed(string placementId, bool isReward, ATCallbackInfo callbackInfo)
@@ -235,7 +235,7 @@ public class vidoeScenes
             {
                 // The reward must be sent before the reload below, because loadVideo replaces the
                 // uuid this report uses.
-                UnityDoDesSingle<AdManager>.Get.GetReward(uuid, callbackInfo.network_firm_id, "def", int.Parse(callbackInfo.adsource_price.ToString()),
+                UnityDoDesSingle<AdManager>.Get.GetReward(uuid, callbackInfo.network_firm_id, "def", (int)callbackInfo.adsource_price,
                      callbackInfo.network_placement_id.ToString());
             }
             // Reload right after closing so the next show has an ad ready.
@@ -263,7 +263,7 @@ public class vidoeScenes
             UnityDoDesSingle<HttpTool>.Get.AdEvent(uuid, "click", 1,
                 callbackInfo.network_firm_id.ToString(),
                 callbackInfo.network_placement_id.ToString(),
-                int.Parse(callbackInfo.adsource_price.ToString())
+                (int)callbackInfo.adsource_price
                 );
         }
         //奖励发放回调

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using AnyThinkAds.Api;
 using LitJson;
@@ -73,6 +75,36 @@ public class AdsTests
         // The day's second paid video: 350 / (1 + 0.05).
         Assert.Equal(333, Watch(pay => Ads.ShowRewardAd(pay)));
         Assert.Equal(0, second);
+    }
+
+    [Fact]
+    public void AdsWithAFractionalPriceAreReportedAndPaidAndTheSdkNeverGetsTheLoginToken()
+    {
+        using var server = TestHost.Server();
+        var log = new StringWriter();
+        var console = Console.Out;
+        Environment.SetEnvironmentVariable("TOPON_ECPM", "99.5");
+        Console.SetOut(log);
+        try
+        {
+            Start();
+            // 99 x 3.5, the day's first video.
+            Assert.Equal(346, Watch(pay => Ads.ShowRewardAd(pay)));
+            Ads.ShowBanner();
+            Ads.ShowInterstitialAd();
+            Ads.ShowFeedAd();
+            Ads.ShowFullScreenVideoAd();
+            // Ad types: 1 rewarded video, 2 banner, 3 interstitial, 4 feed, 5 full screen.
+            TestHost.Until(() => Enumerable.Range(1, 5).All(type => log.ToString().Contains($"\"evt_type\":\"view\",\"ad_type\":{type},")));
+        }
+        finally
+        {
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("TOPON_ECPM", null);
+        }
+        var handedToSdks = log.ToString().Split('\n').Where(line => line.Contains("loadVideoAd(RewardVideo") || line.Contains("SNCCSetUserId"));
+        Assert.NotEmpty(handedToSdks);
+        Assert.DoesNotContain(handedToSdks, line => line.Contains(Model.Token));
     }
 
     [Fact]
@@ -152,6 +184,10 @@ public class AdsTests
         // Day 6, first video: 200 x 10 x 0.3 = 600 over the floor 260; 10 x 10 x 0.8 = 80 under it.
         Assert.Equal(600, EcpmDataManager.GetRedPackageNumber(200, 1));
         Assert.Equal(260, EcpmDataManager.GetRedPackageNumber(10, 1));
+        // Between bands and past 299: 299.5 x 10 x 0.3; 350 x 10 x 0.2. No floor before the first video.
+        Assert.Equal(898, EcpmDataManager.GetRedPackageNumber(299.5, 1));
+        Assert.Equal(700, EcpmDataManager.GetRedPackageNumber(350, 1));
+        Assert.Equal(600, EcpmDataManager.GetRedPackageNumber(200, 0));
 
         InitConfigTool.Init(typeof(InitConfigAttribute), JsonMapper.ToObject(@"{""EcpmDataManager"":{
             ""EcpmDivideInto_Arr"":[{""ecpmNumber"":""1-1000"",""newUserDivideInto"":""1"",""oldUserDivideInto"":""0.5""}],

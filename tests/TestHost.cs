@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using AnyThinkAds.Api;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -28,12 +29,14 @@ static class TestHost
         Directory.CreateDirectory(Engine.DataPath);
     }
 
-    /// <summary>A new engine on the same save, with GatherCore's start-up flags as a new process has them.</summary>
+    /// <summary>A new engine on the same save, with GatherCore's start-up flags and the ad SDK's loaded ads as a new process has them.</summary>
     public static void Restart()
     {
         Engine.Reset();
         foreach (var flag in new[] { "isDailyReset", "NeedRest", "isInitGameData" })
             typeof(GatherCore).GetField(flag, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        foreach (object ads in new object[] { ATRewardedVideo.Instance, ATInterstitialAd.Instance, ATBannerAd.Instance, ATNativeAd.Instance })
+            ((System.Collections.IDictionary)ads.GetType().BaseType.GetField("ready", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ads)).Clear();
     }
 
     /// <summary>The server stand-in with its config.json, the given keys replaced.</summary>

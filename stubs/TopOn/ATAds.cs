@@ -1,7 +1,7 @@
 // Stand-in for the TopOn (AnyThinkAds) ad SDK's Unity API (AnyThinkAds.Api): rewarded video, interstitial, banner and
 // native ads over a plain stand-in ad network. A load fills two frames later (Engine.OnFrame) and reports through the
 // listener; a show reports on the next frame, in the order the SDK calls back, and uses up the loaded ad. The ad info
-// comes from settings: env TOPON_FIRM_ID (network firm id, default 15), TOPON_ECPM (integral price, default 100);
+// comes from settings: env TOPON_FIRM_ID (network firm id, default 15), TOPON_ECPM (price, may have a fractional part, default 100);
 // TOPON_SKIP_VIDEO=1: the player closes rewarded videos before they end.
 // Every SDK call is logged through Debug.Log.
 using System;
@@ -50,7 +50,7 @@ namespace AnyThinkAds.Api
             d["network_firm_id"] = firm;
             d["adsource_id"] = firm + "_" + placementId;
             d["network_placement_id"] = "slot_" + placementId;
-            d["adsource_price"] = Setting("TOPON_ECPM", 100);
+            d["adsource_price"] = double.Parse(Environment.GetEnvironmentVariable("TOPON_ECPM") is string e && e != "" ? e : "100", CultureInfo.InvariantCulture);
             return new ATCallbackInfo(d.ToJson());
         }
 

@@ -136,12 +136,12 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     /// </summary>
     public FriendModel ToNextFriend(FriendModel friendModel)//去下一个好友
     {
-        int index, indexStart;
-        // If the friend is not in the list, IndexOf gives -1, so the search starts at 0 and the
-        // loop stops only when it finds a friend or comes back to -1.
+        int index, indexStart, checkedNum = 0;
+        // If the friend is not in the list, IndexOf gives -1, so the search starts at 0 and each
+        // friend is checked once.
         index = indexStart = FriendsModel.FriendModels.IndexOf(friendModel);
-        index++;
-        while (index != indexStart)
+        index = (index + 1) % FriendsModel.FriendModels.Count;
+        while (index != indexStart && checkedNum++ < FriendsModel.FriendModels.Count)
         {
             if (index >= FriendsModel.FriendModels.Count)
             {

@@ -70,7 +70,7 @@ public class FriendsTests
     }
 
     [Fact]
-    public void ToNextFriendSkipsFriendsInCooldown()
+    public void ToNextFriendSkipsFriendsInCooldownAndEndsForOneNotListed()
     {
         NewPlayer();
         Friends.AddFriend(2);
@@ -80,6 +80,13 @@ public class FriendsTests
         Assert.Same(f[0], Friends.ToNextFriend(f[3]));
         f[2].coolingFinishTime = f[3].coolingFinishTime = f[1].coolingFinishTime;
         Assert.Null(Friends.ToNextFriend(f[0]));
+
+        // A friend no longer listed (the list was loaded again) while all are in cooldown.
+        f[0].coolingFinishTime = f[1].coolingFinishTime;
+        var friends = Friends;
+        var search = System.Threading.Tasks.Task.Run(() => friends.ToNextFriend(new FriendModel()));
+        Assert.True(search.Wait(2000), "ToNextFriend never ends");
+        Assert.Null(search.Result);
     }
 
     [Fact]

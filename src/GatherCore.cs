@@ -271,6 +271,7 @@ public class GatherCore : CoreBase
         }
         else
         {
+            isCountDown = false;
             gridsParent.SetActive(true);
             intervalParent.SetActive(false);
 

@@ -31,15 +31,20 @@ public class EnergyGridTests
     }
 
     [Fact]
-    public void GetAllCollectsEveryCellAndStartsTheCountdown()
+    public void GetAllCollectsEveryCellAndStartsTheCountdownThatADailyResetEnds()
     {
-        using var server = TestHost.Server();
+        using var server = TestHost.Server(@"{""newGatherConfigModel"":{""GatherConfig"":[{""CreateTime"":0.02,""RoldenNum"":6,""GreenNum"":5,""RedpacketNum"":1}]}}");
         AwardTests.StartAndLogIn();
         AwardTests.Click("UIRoot/MainPlane/core/grids/getAll");
         Assert.All(Core.GetComponentsInChildren<HomeGridItem>(true), c => Assert.False(c.item_image.enabled));
         Assert.False(string.IsNullOrEmpty(GatherCore.GameCoreDataModel.NextHatchTime));
         Assert.True(Core.transform.Find("intervalParent").gameObject.activeSelf);
         Assert.False(Core.transform.Find("grids").gameObject.activeSelf);
+
+        GatherCore.DailyReset();
+        var cells = Cells;
+        Engine.Run(2);
+        Assert.Same(cells, Cells);
     }
 
     [Fact]

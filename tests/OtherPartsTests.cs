@@ -77,6 +77,14 @@ public class OtherPartsTests
     }
 
     [Fact]
+    public void PoolPutsTheObjectWhereGetAsks()
+    {
+        var pool = new lib.pool.BaseGOPool { prefab = new GameObject("coin") };
+        pool.Init("coin", new GameObject("pool").transform);
+        Assert.Equal(new Vector3(1, 2, 3), pool.Get(new Vector3(1, 2, 3)).transform.position);
+    }
+
+    [Fact]
     public void NewRolePanelShowsTheRoleUntilIKnow()
     {
         var panel = UnityDoDesSingle<UIManager>.Get.OpenUI<NewRolePanel>(new NewRoleData { role = new Role { newRolePath = "1" } });

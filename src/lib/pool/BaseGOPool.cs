@@ -80,7 +80,7 @@ namespace lib.pool
             }
 
             go.transform.SetParent(parant ?? m_trans, true);
-            go.transform.localPosition = Vector3.zero;
+            go.transform.position = posint;
             go.transform.localRotation = Quaternion.identity;
             go.transform.localScale = Vector3.one;
 
@@ -119,7 +119,7 @@ namespace lib.pool
             // 从可使用的清单中去掉
             m_queue_true.Remove(obj);
             // 如果队列已满，则销毁
-            if (m_queue_false.Count > m_maxCount)
+            if (m_queue_false.Count >= m_maxCount)
             {
                 UnityEngine.Object.Destroy(obj);
                  return;

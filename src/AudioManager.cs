@@ -15,8 +15,7 @@ public class AudioManager : UnityDoDesSingle<AudioManager>
     }
 
     /// <summary>
-    /// The clip is set only when the background source is first created, so later calls replay the
-    /// first clip.
+    /// The background source is created on the first call; every call plays the clip it is given.
     /// </summary>
     public void PlayBg(AudioClip bgClip)
     {
@@ -24,10 +23,10 @@ public class AudioManager : UnityDoDesSingle<AudioManager>
         {
             BgAudio=this.gameObject.AddComponent<AudioSource>();
 
-            BgAudio.clip = bgClip;
             BgAudio.loop = true;
             BgAudio.playOnAwake = true;
         }
+        BgAudio.clip = bgClip;
 
         BgAudio.Play();
         // Play then Pause when muted, so unmuting with Play continues the right clip.

@@ -18,9 +18,13 @@ public class TextRefreshEventBind : MonoBehaviour
     private void Awake()
     {
         num_text=GetComponent<Text>();
-        // eventType must be a type name that System.Type.GetType can resolve; this object is never
-        // unregistered.
+        // eventType must be a type name that System.Type.GetType can resolve; OnDestroy
+        // unregisters it.
         TypeEventSystem.Register(System.Type.GetType(eventType), Refresh);
+    }
+    private void OnDestroy()
+    {
+        TypeEventSystem.UnRegister(System.Type.GetType(eventType), Refresh);
     }
     void Refresh(object bindEvent)
     {

@@ -14,6 +14,14 @@ public static class TypeEventSystem
         events[type] = actions + action;
     }
 
+    public static void UnRegister(Type type, Action<object> action)
+    {
+        if (events.TryGetValue(type, out Action<object> actions))
+        {
+            events[type] = actions - action;
+        }
+    }
+
     public static void SendEvent<T>() where T : new()
     {
         if (events.TryGetValue(typeof(T), out Action<object> actions))

@@ -29,7 +29,7 @@ public class BannerScenes:IAdLoad
     /// </summary>
     private void getX2Id()
     {
-        AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
+        using AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
         mPlacementId_banner_all = jsonObj.CallStatic<string>("getBannerPlacementId", new object[] { X1Config.BannerPlacementId });
         Debug.Log("SNMediation获取到的Bannerid" + mPlacementId_banner_all);
     }

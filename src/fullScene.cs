@@ -21,7 +21,7 @@ public class fullScene:IAdLoad
     /// </summary>
     private void getX2Id()
     {
-        AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
+        using AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
         mPlacementId_fullScene_all = jsonObj.CallStatic<string>("getInterstitialPlacementId", new object[] { X1Config.FullScreenPlacementId });
         Debug.Log("SNMediation获取到的全屏id" + mPlacementId_fullScene_all);
     }

@@ -11,7 +11,7 @@ public class interstitialScenes : IAdLoad
 
     private void getX2Id()
     {
-        AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
+        using AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
         mPlacementId_interstitial_all = jsonObj.CallStatic<string>("getInterstitialPlacementId", new object[] { X1Config.InterstitialPlacementId });
         Debug.Log("SNMediation获取到的插屏id" + mPlacementId_interstitial_all);
     }

@@ -12,7 +12,7 @@ public class nativeScenes : IAdLoad
 
     private void getX2Id()
     {
-        AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
+        using AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
         mPlacementId_native_all = jsonObj.CallStatic<string>("getNativePlacementId", new object[] { X1Config.NativePlacementId });
         Debug.Log("SNMediation获取到的信息流id" + mPlacementId_native_all);
     }

@@ -81,8 +81,8 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
             if ((int)aa["code"] == 200000)
             {
                 aa = aa["data"];
-                // Any missing key or bad value ends the handler quietly, so no update panel
-                // appears.
+                // Any missing key or bad value ends the handler with an error log, so no update
+                // panel appears.
                 try
                 {
                     string needVersions=aa["needVersions"].ToString();
@@ -109,6 +109,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 }
                 catch (Exception e)
                 {
+                    Debug.LogError("获取强制更新数据失败--" + e);
                     return;
                 }
             }
@@ -741,6 +742,8 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         deviceInfo["osv"] = dInfo.Get<string>("osVersion");
         deviceInfo["td_device_id"] = Tool.GetAppDevice_id();
         deviceInfo["brand"] = dInfo.Get<string>("brand");
+        dInfo.Dispose();
+        tmpMain.Dispose();
         Debug.Log("设备信息"+deviceInfo.ToJson());
         return deviceInfo;
     }
@@ -750,14 +753,16 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
     public void RefreshReStartApp(bool isStart=false)
     {
         HttpControl spread = HttpPostListConfig.GetGameConfigData;
-
+        var sendData = new JsonData()
+        {
+            ["topics"] = "needReStartApp",
+        };
+        spread.content = sendData.ToJson();
         spread.incident.OnCompleted = (data) =>
         {
             var aa = JsonMapper.ToObject(data);
 
-            // This checks "status" as an int, not "code" as the other handlers do; a response
-            // without it throws.
-            if ((int)aa["status"] == 1)
+            if (aa["code"].ToString() == "200000")
             {
                 //重启应用
                 aa = aa["data"];
@@ -791,7 +796,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 }
                 catch (Exception e)
                 {
-                    
+                    Debug.LogError("获取是否重启应用失败--" + e);
                 }
                
             }

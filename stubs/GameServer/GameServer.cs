@@ -223,11 +223,8 @@ public class GameServer : IDisposable
                 if (cfg.ContainsKey(key)) data[key] = cfg[key];
                 if (key == "needVersions") data["zcwzqDownLoadUrl"] = Url(cfg["zcwzqDownLoadUrl"].ToString());
             }
-            data["needReStartApp"] = cfg["needReStartApp"];
         }
-        var r = Ok(data);
-        r["status"] = 1;
-        return r;
+        return Ok(data);
     }
 
     /// <summary>The recommended games of recommendGames, their icon and file paths made into this server's URLs.</summary>

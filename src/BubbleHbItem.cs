@@ -8,7 +8,7 @@ public class BubbleHbItem : MonoBehaviour
 {
     /// <summary>
     /// Every live instance registers here so one countdown state drives all bubble buttons. Entries
-    /// are added in Awake and never removed.
+    /// are added in Awake and removed in OnDestroy.
     /// </summary>
     public static List<BubbleHbItem> BubbleHbItemGroup = new List<BubbleHbItem>();
     public static bool IsFinish = false;//当前是否弹出成功，可以领取红包
@@ -110,6 +110,11 @@ public class BubbleHbItem : MonoBehaviour
         downtimeText = GetComponentInChildren<Text>();
     }
 
+    private void OnDestroy()
+    {
+        BubbleHbItemGroup.Remove(this);
+    }
+
     void Start()
     {
         // The count and cooldown advance only when the panel's GetAction runs, not on the click
@@ -127,9 +132,16 @@ public class BubbleHbItem : MonoBehaviour
                 }
             });
         });
-        // Starts every instance in the ready state. Only the first caller does the work, because
-        // of isRunFinish.
-        Finish();
+        // Starts every instance in the ready state, unless a cooldown is still running (an item
+        // made anew during it). Only the first caller does the work, because of isRunFinish.
+        if (finshTimeStr > DateTime.Now)
+        {
+            Ref(false);
+        }
+        else
+        {
+            Finish();
+        }
     }
 
     public void Ref(bool isfinish)

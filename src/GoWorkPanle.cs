@@ -121,6 +121,7 @@ public class GoWorkPanle : BaseUI
                                         currtime = OffLineTimer.GMT2Local(dataout);
                                     }
                                 }
+                                baiduwww.Dispose();
                             }
                             else
                             {
@@ -134,6 +135,7 @@ public class GoWorkPanle : BaseUI
                                 {
                                 }
                             }
+                            www.Dispose();
 
 
                             // Time left is Accomplish minus network time; zero or less means the
@@ -255,6 +257,11 @@ public class GoWorkPanle : BaseUI
 
             StartCoroutine(UnityDoDesSingle<OffLineTimer>.Get.GetCurrtime(d =>
             {
+                // A second tap before the time arrived starts no second job.
+                if (GoWorkModel.isWork)
+                {
+                    return;
+                }
                 DateTime startTime = d;
                 // The end time is built from network time, so changing the device clock does not
                 // shorten the job.

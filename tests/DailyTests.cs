@@ -65,9 +65,12 @@ public class DailyTests
             UI.OpenUI<HomeMainPlane>();
             GoWorkPanle panel = UI.OpenUI<GoWorkPanle>();
             Click("UIRoot/GoWorkPanle/goWork_but");
+            // A second tap before the network time arrives starts no second job.
+            Click("UIRoot/GoWorkPanle/goWork_but");
             TestHost.Until(() => Data.GoWorkModel.isWork);
-            Assert.Equal(4, JsonTool.Read<GoWorkModel>().goWorkNum);
             Assert.Equal("60:00后可领取", panel.DownTime_text.text);
+            Engine.Run(0.5f);
+            Assert.Equal(4, JsonTool.Read<GoWorkModel>().goWorkNum);
 
             Data.GoWorkModel.Accomplish = DateTime.Now.AddSeconds(-1).ToString();
             TestHost.Until(() => panel.tootipImage.gameObject.activeSelf);
@@ -143,6 +146,15 @@ public class DailyTests
         Assert.InRange(Cooldown(3), 29, 30);
         Assert.InRange(Cooldown(9), 29, 30);
         Assert.False(item.GetComponent<Button>().interactable);
+
+        // The home view built anew (a scene load) keeps the running cooldown; the old bubble leaves the group.
+        UnityEngine.Object.Destroy(GameObject.Find("UIRoot/MainPlane"));
+        Engine.Tick(0.01f);
+        UI.OpenUI<HomeMainPlane>();
+        Engine.Tick(0.01f);
+        item = GameObject.Find("UIRoot/MainPlane/bubbleHb").GetComponent<BubbleHbItem>();
+        Assert.False(item.GetComponent<Button>().interactable);
+        Assert.Equal(new[] { item }, BubbleHbItem.BubbleHbItemGroup);
 
         BubbleHbItem.finshTimeStr = DateTime.Now;
         Engine.Tick(0.01f);

@@ -115,13 +115,14 @@ public class OnLineAwardView : MonoBehaviour
     string TimeConversion(float num)
     {
         // Minutes are not padded and seconds are. For example, 125 gives "2:05".
-        return string.Format("{0}:{1}", (int)(num / 60), (num%60).ToString("00"));
+        return string.Format("{0}:{1}", (int)(num / 60), ((int)(num%60)).ToString("00"));
     }
     void InitRefresh()
     {
         if (UnityDoDesSingle<OnLineAward>.Get.GetresidueDegree() <= 0)
         {
             countDownTime_text.text = "今日已领取完毕";
+            residueNum_text.text = string.Format("今日剩余次数:{0}次", UnityDoDesSingle<OnLineAward>.Get.GetresidueDegree());
             get_But.interactable = false;
         }
         else

@@ -70,8 +70,8 @@ public class OpenHbPanel : BaseUI
             IsCanOpen = true;
         });
 
-        // This listener is added on every Open and never removed, so each extra Open adds one more
-        // handler.
+        // This listener is added on every Open, in place of the one an earlier Open added.
+        open.onClick.RemoveAllListeners();
         open.onClick.AddListener(() =>
         {
             if (!IsCanOpen)

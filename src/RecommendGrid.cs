@@ -29,6 +29,8 @@ public class RecommendGrid : MonoBehaviour
     public RawImage icon;
     string Url;
     private int id;
+    RecommendTool recommendTool;
+    System.Action<int, Texture> iconAction;
     public void SetData(Texture icon,string name,int daxiao,int downNum,string pingce,string Url,int id)
     {
         this.icon.texture = icon;
@@ -45,7 +47,8 @@ public class RecommendGrid : MonoBehaviour
             Tooltip.ShowTooltip("已开始下载");
             UnityDoDesSingle<DownLoadTool>.Get.DownLoadInstall(this.Url);
         });
-        UnityDoDesSingle<RecommendTool>.Get.IconEvent += ((index,textue) => {
+        recommendTool = UnityDoDesSingle<RecommendTool>.Get;
+        recommendTool.IconEvent += iconAction = ((index,textue) => {
             Debug.Log("头像的回调事件");
             // Icons arrive asynchronously. The texture is only applied when the download index
             // equals this grid's id.
@@ -54,5 +57,14 @@ public class RecommendGrid : MonoBehaviour
                 this.icon.texture = UnityDoDesSingle<RecommendTool>.Get.iconList[index];
             }
         });
+    }
+
+    void OnDestroy()
+    {
+        // The IconEvent handler goes with the grid, so no later icon touches a destroyed one.
+        if (recommendTool != null)
+        {
+            recommendTool.IconEvent -= iconAction;
+        }
     }
 }

@@ -132,7 +132,7 @@ public class WithdrawPanel : BaseUI
 
     private void RefreshFakeHBView()
     {
-        Hb_text.text = UnityDoDesSingle<GameDataManager>.Get.Gold.ToString();
+        fakeHb_text.text = UnityDoDesSingle<GameDataManager>.Get.Gold.ToString();
     }
     public void Refresh(int index)
     {

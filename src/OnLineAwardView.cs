@@ -119,15 +119,14 @@ public class OnLineAwardView : MonoBehaviour
     }
     void InitRefresh()
     {
+        residueNum_text.text = string.Format("今日剩余次数:{0}次", UnityDoDesSingle<OnLineAward>.Get.GetresidueDegree());
         if (UnityDoDesSingle<OnLineAward>.Get.GetresidueDegree() <= 0)
         {
             countDownTime_text.text = "今日已领取完毕";
-            residueNum_text.text = string.Format("今日剩余次数:{0}次", UnityDoDesSingle<OnLineAward>.Get.GetresidueDegree());
             get_But.interactable = false;
         }
         else
         {
-            residueNum_text.text = string.Format("今日剩余次数:{0}次", UnityDoDesSingle<OnLineAward>.Get.GetresidueDegree());
             countDownTime_text.text = TimeConversion(UnityDoDesSingle<OnLineAward>.Get.Init());
             get_But.interactable = false;
         }

@@ -27,10 +27,10 @@ public class BannerScenes:IAdLoad
     /// Asks the Java class SNADS for a placement id, keyed by X1Config.BannerPlacementId, and
     /// overwrites the field. Show, hide, clean and status checks then all use that same id.
     /// </summary>
-    private void getX2Id()
+    private void getPlacementId()
     {
-        using AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
-        mPlacementId_banner_all = jsonObj.CallStatic<string>("getBannerPlacementId", new object[] { X1Config.BannerPlacementId });
+        using AndroidJavaObject snads = new AndroidJavaObject("com.sntech.ads.SNADS");
+        mPlacementId_banner_all = snads.CallStatic<string>("getBannerPlacementId", new object[] { X1Config.BannerPlacementId });
         Debug.Log("SNMediation获取到的Bannerid" + mPlacementId_banner_all);
     }
 
@@ -44,7 +44,7 @@ public class BannerScenes:IAdLoad
         // With the switch on, the id is fetched again on every load.
         if (ATSDKManager.Get.TopOnOptimize_SW)
         {
-            getX2Id();
+            getPlacementId();
         }
 
         // uuid is static, so every load replaces the single value shared by all instances.

@@ -10,7 +10,7 @@ public class fullScene:IAdLoad
 {
     #region full
     /// <summary>
-    /// Static, so all instances share one id. The constructor overwrites it, and getX2Id may
+    /// Static, so all instances share one id. The constructor overwrites it, and getPlacementId may
     /// replace it on each load.
     /// </summary>
     static string mPlacementId_fullScene_all= "YOUR_TOPON_FULLSCREEN_PLACEMENT_ID";
@@ -19,10 +19,10 @@ public class fullScene:IAdLoad
     /// <summary>
     /// Uses SNADS's interstitial lookup, keyed by X1Config.FullScreenPlacementId.
     /// </summary>
-    private void getX2Id()
+    private void getPlacementId()
     {
-        using AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
-        mPlacementId_fullScene_all = jsonObj.CallStatic<string>("getInterstitialPlacementId", new object[] { X1Config.FullScreenPlacementId });
+        using AndroidJavaObject snads = new AndroidJavaObject("com.sntech.ads.SNADS");
+        mPlacementId_fullScene_all = snads.CallStatic<string>("getInterstitialPlacementId", new object[] { X1Config.FullScreenPlacementId });
         Debug.Log("SNMediation获取到的全屏id" + mPlacementId_fullScene_all);
     }
 
@@ -45,7 +45,7 @@ public class fullScene:IAdLoad
 
         if (ATSDKManager.Get.TopOnOptimize_SW)
         {
-            getX2Id();
+            getPlacementId();
         }
 
         uuid = UniqueNumber.UniqueGuidNumber();

@@ -9,10 +9,10 @@ public class interstitialScenes : IAdLoad
 {
     string mPlacementId_interstitial_all = AdConfig.AT.InterstitialPosId;
 
-    private void getX2Id()
+    private void getPlacementId()
     {
-        using AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
-        mPlacementId_interstitial_all = jsonObj.CallStatic<string>("getInterstitialPlacementId", new object[] { X1Config.InterstitialPlacementId });
+        using AndroidJavaObject snads = new AndroidJavaObject("com.sntech.ads.SNADS");
+        mPlacementId_interstitial_all = snads.CallStatic<string>("getInterstitialPlacementId", new object[] { X1Config.InterstitialPlacementId });
         Debug.Log("SNMediation获取到的插屏id" + mPlacementId_interstitial_all);
     }
 
@@ -20,7 +20,7 @@ public class interstitialScenes : IAdLoad
     {
         if (ATSDKManager.Get.TopOnOptimize_SW)
         {
-            getX2Id();
+            getPlacementId();
         }
         ATInterstitialAd.Instance.loadInterstitialAd(mPlacementId_interstitial_all, new Dictionary<string, object>());
     }

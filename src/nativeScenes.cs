@@ -10,10 +10,10 @@ public class nativeScenes : IAdLoad
     string mPlacementId_native_all = AdConfig.AT.FeePosId;
     ATNativeAdView nativeAdView;
 
-    private void getX2Id()
+    private void getPlacementId()
     {
-        using AndroidJavaObject jsonObj = new AndroidJavaObject("com.sntech.ads.SNADS");
-        mPlacementId_native_all = jsonObj.CallStatic<string>("getNativePlacementId", new object[] { X1Config.NativePlacementId });
+        using AndroidJavaObject snads = new AndroidJavaObject("com.sntech.ads.SNADS");
+        mPlacementId_native_all = snads.CallStatic<string>("getNativePlacementId", new object[] { X1Config.NativePlacementId });
         Debug.Log("SNMediation获取到的信息流id" + mPlacementId_native_all);
     }
 
@@ -21,7 +21,7 @@ public class nativeScenes : IAdLoad
     {
         if (ATSDKManager.Get.TopOnOptimize_SW)
         {
-            getX2Id();
+            getPlacementId();
         }
         ATNativeAd.Instance.setListener(new NativeCallback());
         ATNativeAd.Instance.loadNativeAd(mPlacementId_native_all, new Dictionary<string, object>());

@@ -17,9 +17,9 @@ public class ATSDKManager:UnityDoDesSingle<ATSDKManager>
     /// Maps the network firm id reported in ad callbacks to an AdPlatform. Any id not listed maps
     /// to AdPlatform.Null.
     /// </summary>
-    public static AdPlatform GetAdType(int var0)
+    public static AdPlatform GetAdType(int firmId)
     {
-        switch (var0)
+        switch (firmId)
         {
             
             case 46:
@@ -47,7 +47,7 @@ public class ATSDKManager:UnityDoDesSingle<ATSDKManager>
 
         ATSDKAPI.initSDK("YOUR_TOPON_SDK_APP_ID", "YOUR_TOPON_APP_KEY");
         // Verbose SDK logging is turned on only when the channel name equals this exact literal.
-        ATSDKAPI.setLogDebug(currentChannel == "无渠道" ? true : false);
+        ATSDKAPI.setLogDebug(currentChannel == "无渠道");
     }
 
     public void LoadAllAd()
@@ -75,20 +75,18 @@ public class ATSDKManager:UnityDoDesSingle<ATSDKManager>
 
     public bool ShowRewardVideoAd()
     {
-        bool flag;
         // When no video is ready, this starts a load and returns false, so the caller has to try
         // again later.
         if (vidoeScenes.isReady())
         {
             vidoeScenes.showVideo();
-            flag = true;
+            return true;
         }
         else
         {
             vidoeScenes.loadVideo();
-            flag = false;
+            return false;
         }
-        return flag;
     }
 
     public double GetEcpm()

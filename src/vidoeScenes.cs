@@ -50,19 +50,18 @@ public class vidoeScenes
         JsonData mPlacementId_rewardvideoInfo = new JsonData();
         mPlacementId_rewardvideoInfo["trans_uuid"] = uuid;
 
-        JsonData datasone = new JsonData();
-        datasone["appver"] = Application.version;
-        datasone["appver"] = Application.version;
+        JsonData userExtraData = new JsonData();
+        userExtraData["appver"] = Application.version;
 
-        datasone["aid"] = UserAdData.aid;
-        datasone["group"] = UserAdData.group;
-        datasone["promotion"] = UserAdData.promotion;
-        datasone["wechat_binded"] = UserAdData.wechat_binded;
+        userExtraData["aid"] = UserAdData.aid;
+        userExtraData["group"] = UserAdData.group;
+        userExtraData["promotion"] = UserAdData.promotion;
+        userExtraData["wechat_binded"] = UserAdData.wechat_binded;
 
 
         Dictionary<string, string> mPlacementId_rewardvideoLocalInfo = new Dictionary<string, string>();
         // The player's data goes to the SDK as one JSON string, next to the device id as user id.
-        mPlacementId_rewardvideoLocalInfo.Add("UserExtraData", datasone.ToJson());
+        mPlacementId_rewardvideoLocalInfo.Add("UserExtraData", userExtraData.ToJson());
         mPlacementId_rewardvideoLocalInfo.Add("UserId", Tool.GetAppDevice_id());
         AnyThinkAds.Api.ATRewardedVideo.Instance.loadVideoAd(mPlacementId_rewardvideo_all, mPlacementId_rewardvideoLocalInfo);
     }

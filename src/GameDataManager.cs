@@ -29,7 +29,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     /// </summary>
     public Texture WxIcon;
     /// <summary>
-    /// 已登入过 (Sion answered)
+    /// 已登入过 (Login answered)
     /// </summary>
     public bool isone;
     /// <summary>

@@ -113,7 +113,7 @@ public class GameManager : UnityDoDesSingle<GameManager>
         }
         else
         {
-            http.Sion(LoginOver);
+            http.Login(LoginOver);
             http.RefreshWebDownLoadTaskData();
         }
 

@@ -75,32 +75,32 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         control.content = sendData.ToJson();
         control.incident.OnCompleted =(data) =>
         {
-            var aa = JsonMapper.ToObject(data);
+            var json = JsonMapper.ToObject(data);
             // The success code is compared as an int here, while other handlers compare its string
             // form.
-            if ((int)aa["code"] == 200000)
+            if ((int)json["code"] == 200000)
             {
-                aa = aa["data"];
+                json = json["data"];
                 // Any missing key or bad value ends the handler with an error log, so no update
                 // panel appears.
                 try
                 {
-                    string needVersions=aa["needVersions"].ToString();
+                    string needVersions=json["needVersions"].ToString();
                     Debug.Log("app版本号" + needVersions);
                     if (!string.IsNullOrEmpty(needVersions))
                     {
-                        CoerceUpdate.DownLoadVersion = needVersions.ToString();
+                        CoerceUpdate.DownLoadVersion = needVersions;
                         
                         // needVersions is an underscore separated list, so "1.0.1_1.0.2" forces an
                         // update on builds 1.0.1 and 1.0.2.
-                        string[] versions = needVersions.ToString().Split('_');
+                        string[] versions = needVersions.Split('_');
                         for (int i = 0; i < versions.Length; i++)
                         {
                             Debug.Log("各版本号" + versions[i]);
 
-                            if (versions[i].Equals(Application.version.ToString()))
+                            if (versions[i].Equals(Application.version))
                             {
-                                CoerceUpdate.DownLoadApkUrl = aa["zcwzqDownLoadUrl"].ToString();
+                                CoerceUpdate.DownLoadApkUrl = json["zcwzqDownLoadUrl"].ToString();
                                 Debug.Log("打开强制更新页面");
                                 UIManager.Get.OpenUI<UpdatePanel>();
                             }
@@ -119,7 +119,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
     }
 
     /// <summary>
-    /// Sends the tutorial step as a partial game data update; Sion treats GuideIndex &gt;= 1 as
+    /// Sends the tutorial step as a partial game data update; Login treats GuideIndex &gt;= 1 as
     /// tutorial finished.
     /// </summary>
     public void UpGuidin(int index)
@@ -164,15 +164,14 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
     /// <param name="succeedaction">成功的回调</param>
     public void WXPay(int id, HttpControl payControl, System.Action<JsonData> succeedaction = null)
     {
-        HttpControl controlWx = payControl;
         var data = new JsonData()
         {
             ["item_id"] = id, //同步数据
         };
-        controlWx.content = data.ToJson();
+        payControl.content = data.ToJson();
         // The success handler runs even when the server returns a failure code; only a response
         // without "code" skips it.
-        controlWx.incident.OnCompleted = (s) =>
+        payControl.incident.OnCompleted = (s) =>
         {
             var json = JsonMapper.ToObject(s);
             string code = string.Empty;
@@ -195,7 +194,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
             }
             succeedaction?.Invoke(json);
         };
-        StartCoroutine(HttpRank(null,controlWx));
+        StartCoroutine(HttpRank(null,payControl));
 
     }
     /// <summary>
@@ -323,7 +322,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
             // Config fetch and user data load both need the Token saved just above.
             RefreshWebDownLoadTaskData();
-            Sion(action);
+            Login(action);
             WXGetIcon(GameDataManager.Get.GameDataModel.WxIconUrl, (t) =>
             {
                 GameDataManager.Get.WxIcon = t;
@@ -338,7 +337,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
     /// 获取用户数据 成功后调用刷新
     /// </summary>
     /// <param name="action"></param>
-    public void Sion(System.Action action = null)
+    public void Login(System.Action action = null)
     {
         HttpControl control = HttpPostListConfig.WXLoin;
         control.content = GetDeviceInfo().ToJson();
@@ -346,9 +345,9 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         {
             // isone is set before the code check, so it is true even when the response fails.
             GameDataManager.Get.isone = true;
-            var aa = JsonMapper.ToObject(data);
-            Debug.Log("登入后返回的用户数据"+aa.ToJson());
-            if (aa["code"].ToString() != "200000")
+            var json = JsonMapper.ToObject(data);
+            Debug.Log("登入后返回的用户数据"+json.ToJson());
+            if (json["code"].ToString() != "200000")
             {
                 WXLoginPlane.IsLogin = false;
                 return;
@@ -358,7 +357,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
             try
             {
                 // A missing GuideIndex leaves IsFinishGuide unchanged and only logs an error.
-                GameDataManager.Get.GameDataModel.IsFinishGuide = int.Parse(aa["data"]["game_data"]["GuideIndex"].ToString())>=1;
+                GameDataManager.Get.GameDataModel.IsFinishGuide = int.Parse(json["data"]["game_data"]["GuideIndex"].ToString())>=1;
                 Debug.Log("是否已经完成了 新手引导--"+GameDataManager.Get.GameDataModel.IsFinishGuide);
             }
             catch (Exception e)
@@ -369,9 +368,9 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
             try
             {
-                GameManager.createDateTime = Tool.ConvertLongToDateTime(long.Parse(aa["data"]["create_time"].ToString())); 
+                GameManager.createDateTime = Tool.ConvertLongToDateTime(long.Parse(json["data"]["create_time"].ToString())); 
                 // Whole days since account creation, rounded down; for example, 47 hours gives 1.
-                GameManager.createDay = (int)(DateTime.Now.Subtract(Tool.ConvertLongToDateTime(long.Parse(aa["data"]["create_time"].ToString())))).TotalDays;
+                GameManager.createDay = (int)(DateTime.Now.Subtract(Tool.ConvertLongToDateTime(long.Parse(json["data"]["create_time"].ToString())))).TotalDays;
                 Debug.Log($"已经注册了{GameManager.createDay}天");
             }
             catch (Exception e)
@@ -381,8 +380,8 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
             try
             {
-                ContinuousSignIn.LateSignTimeLong=Int64.Parse(aa["data"]["game_common"]["sign"]["last_signed_time"].ToString());
-                ContinuousSignIn.SignDay = Int32.Parse(aa["data"]["game_common"]["sign"]["signed_count"].ToString());
+                ContinuousSignIn.LateSignTimeLong=Int64.Parse(json["data"]["game_common"]["sign"]["last_signed_time"].ToString());
+                ContinuousSignIn.SignDay = Int32.Parse(json["data"]["game_common"]["sign"]["signed_count"].ToString());
                 Debug.Log($"签到{ContinuousSignIn.SignDay}天-----上次签到时间{ContinuousSignIn.LateSignTimeLong}");
             }
             catch (Exception e)
@@ -391,7 +390,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
             }
             try
             {
-                UserAdData.aid = aa["data"]["aid"].ToString();
+                UserAdData.aid = json["data"]["aid"].ToString();
 
             }
             catch (Exception e)
@@ -401,7 +400,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
             try
             {
-                UserAdData.group = aa["data"]["group"].ToString();
+                UserAdData.group = json["data"]["group"].ToString();
             }
             catch (Exception e)
             {
@@ -410,7 +409,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
             try
             {
-                UserAdData.promotion = bool.Parse(aa["data"]["promotion"].ToString());
+                UserAdData.promotion = bool.Parse(json["data"]["promotion"].ToString());
             }
             catch (Exception e)
             {
@@ -420,7 +419,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
             try
             {
-               UserAdData.wechat_binded = bool.Parse(aa["data"]["wechat_binded"].ToString());
+               UserAdData.wechat_binded = bool.Parse(json["data"]["wechat_binded"].ToString());
             }
             catch (Exception e)
             {
@@ -429,14 +428,14 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
             // Applies game_data to members marked InitGameDataAttribute, then saves before the
             // callback.
-            InitConfigTool.Init(typeof(InitGameDataAttribute), aa[ "data"]["game_data"]);
+            InitConfigTool.Init(typeof(InitGameDataAttribute), json[ "data"]["game_data"]);
             JsonTool.Save(GameDataManager.Get.GameDataModel);
 
             //调用回调 表示签到成功
             action?.Invoke();
 
             //同步数据
-            SyncWebData(aa["data"]);
+            SyncWebData(json["data"]);
         };
         StartCoroutine(HttpRank(null,control));
     }
@@ -461,13 +460,13 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         control.content = sendData.ToJson();   
         control.incident.OnCompleted = (data) =>
         {
-            var aa = JsonMapper.ToObject(data);
-            if (aa["code"].ToString() == "200000")
+            var json = JsonMapper.ToObject(data);
+            if (json["code"].ToString() == "200000")
             {
-                aa = aa["data"];
+                json = json["data"];
                 try
                 {
-                    GameDataManager.Get.MaxCommonHbMoney=int.Parse(aa["MaxCommonHbMoney"].ToString());
+                    GameDataManager.Get.MaxCommonHbMoney=int.Parse(json["MaxCommonHbMoney"].ToString());
                 }
                 catch (Exception e)
                 {
@@ -478,7 +477,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 
                 try
                 {
-                    GameDataManager.Get.MaxAdHbMoney=int.Parse(aa["MaxAdHbMoney"].ToString());
+                    GameDataManager.Get.MaxAdHbMoney=int.Parse(json["MaxAdHbMoney"].ToString());
                 }
                 catch (Exception e)
                 {
@@ -486,10 +485,10 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                     GameDataManager.Get.MaxAdHbMoney=15000;
                     Debug.LogError("获取每天可获取的视频最大红包数失败---"+e);
                 }
-                if (aa["adFeed"] != null)
+                if (json["adFeed"] != null)
                 {
                     // adFeed is on only when the value is 1; any other number turns it off.
-                    AdManager.Get.adFeed = Int32.Parse(aa["adFeed"].ToString()) == 1;
+                    AdManager.Get.adFeed = Int32.Parse(json["adFeed"].ToString()) == 1;
                     // ins is null when the click packet widget is not in the scene.
                     if (ContinuousClickHB.ins != null)
                     {
@@ -497,12 +496,12 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                     }
                     Debug.Log(AdManager.Get.adFeed ?"开启了 右下角连点红包":"关闭了  开启了"  );
                 }
-                if (aa["adFeedNum"] != null)
+                if (json["adFeedNum"] != null)
                 {
-                    AdManager.Get.adFeedNum = Int32.Parse(aa["adFeedNum"].ToString());
+                    AdManager.Get.adFeedNum = Int32.Parse(json["adFeedNum"].ToString());
                 }
 
-                InitConfigTool.Init(typeof(InitConfigAttribute),aa);
+                InitConfigTool.Init(typeof(InitConfigAttribute),json);
             }
         };
        
@@ -575,24 +574,24 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         control.incident.OnCompleted = (s) =>
         {
             Debug.Log("奖励返回" + s);
-            var aa = JsonMapper.ToObject(s);
+            var json = JsonMapper.ToObject(s);
             // On error nothing is synced and rewardCallBack is not called; code 200007 also shows
             // the daily limit tooltip.
-            if (aa["code"].ToString() != "200000")
+            if (json["code"].ToString() != "200000")
             {
                 Debug.LogError("获取视频奖励错误");
-                if (aa["code"].ToString() == "200007")
+                if (json["code"].ToString() == "200007")
                 {
                     Tooltip.ShowTooltip("以达到每日视频次数上限");
                 }
                 return;
             }
-            aa = aa["data"];
-            int resc=int.Parse(aa["reward"].ToString());
+            json = json["data"];
+            int reward=int.Parse(json["reward"].ToString());
             // The fake packet count is an int that is widened to float for the callback.
-            int fakeHB = int.Parse(aa["fake_packet"].ToString());
-            rewardCallBack?.Invoke(resc, fakeHB);
-            SyncWebData(aa);
+            int fakeHB = int.Parse(json["fake_packet"].ToString());
+            rewardCallBack?.Invoke(reward, fakeHB);
+            SyncWebData(json);
         };
         StartCoroutine(HttpRank(null,control));
     }
@@ -611,14 +610,14 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
         control.incident.OnCompleted = (returndata) =>
         {
-            var aa = JsonMapper.ToObject(returndata);
-            if (aa["code"].ToString() != "200000")
+            var json = JsonMapper.ToObject(returndata);
+            if (json["code"].ToString() != "200000")
             {
-                Debug.LogError("添加红包币错误--"+aa["msg"]);
+                Debug.LogError("添加红包币错误--"+json["msg"]);
                 return;
             }
-            aa = aa["data"];
-            SyncWebData(aa);
+            json = json["data"];
+            SyncWebData(json);
 
           
         };
@@ -632,26 +631,25 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
     public void InitAward(double ecpm, System.Action<float, float> grantAction)
     {
         HttpControl control= HttpPostListConfig.InitAward;
-        int e = (int)ecpm;
         control.content = new JsonData()
         {
-            ["ecpm"] = e,
+            ["ecpm"] = (int)ecpm,
         }.ToJson();
         Debug.Log("初始化新手奖励" + control.content);
         control.incident.OnCompleted = (returndata) =>
         {
-            var aa = JsonMapper.ToObject(returndata);
-            if (aa["code"].ToString() != "200000")
+            var json = JsonMapper.ToObject(returndata);
+            if (json["code"].ToString() != "200000")
             {
-                Debug.LogError("初始化新手奖励错误--" + aa["msg"]);
+                Debug.LogError("初始化新手奖励错误--" + json["msg"]);
                 return;
             }
-            aa = aa["data"];
-            float realHb = float.Parse(aa["remain_packet"].ToString());
-            float fakeHb = float.Parse(aa["remain_fake_packet"].ToString());
+            json = json["data"];
+            float realHb = float.Parse(json["remain_packet"].ToString());
+            float fakeHb = float.Parse(json["remain_fake_packet"].ToString());
 
             // Saves both balances before grantAction runs, so the callback sees the new values.
-            SyncWebHbData(aa);
+            SyncWebHbData(json);
             grantAction?.Invoke(realHb,fakeHb);
         };
         StartCoroutine(HttpRank(null,control));
@@ -752,23 +750,23 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
     /// </summary>
     public void RefreshReStartApp(bool isStart=false)
     {
-        HttpControl spread = HttpPostListConfig.GetGameConfigData;
+        HttpControl control = HttpPostListConfig.GetGameConfigData;
         var sendData = new JsonData()
         {
             ["topics"] = "needReStartApp",
         };
-        spread.content = sendData.ToJson();
-        spread.incident.OnCompleted = (data) =>
+        control.content = sendData.ToJson();
+        control.incident.OnCompleted = (data) =>
         {
-            var aa = JsonMapper.ToObject(data);
+            var json = JsonMapper.ToObject(data);
 
-            if (aa["code"].ToString() == "200000")
+            if (json["code"].ToString() == "200000")
             {
                 //重启应用
-                aa = aa["data"];
+                json = json["data"];
                 try
                 {
-                    if (int.Parse(aa["needReStartApp"].ToString()) == 1)
+                    if (int.Parse(json["needReStartApp"].ToString()) == 1)
                     {
                         // The PlayerPrefs flag makes each restart notice act at most once until
                         // the server clears it.
@@ -801,7 +799,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                
             }
         };
-        StartCoroutine(HttpRank(null, spread));
+        StartCoroutine(HttpRank(null, control));
     }
     /// <summary>
     /// Withdrawal record row; fee holds the server amount times 100.

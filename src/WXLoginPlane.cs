@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class WXLoginPlane : BaseUI
 {
     /// <summary>
-    /// True while a login is on its way; a failed bind or Sion sets it back to false.
+    /// True while a login is on its way; a failed bind or Login sets it back to false.
     /// </summary>
     public static bool IsLogin;
 

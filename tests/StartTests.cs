@@ -30,7 +30,7 @@ public class StartTests
         Engine.Run(0.5f);
         GatherCore.GameCoreDataModel = new GameCoreDataModel();
         signedIn = false;
-        Http.Sion(() => signedIn = true);
+        Http.Login(() => signedIn = true);
         TestHost.Until(() => signedIn);
         Assert.Equal(3, GatherCore.GameCoreDataModel.SpeedUpNum);
         Assert.True(Model.IsFinishGuide);
@@ -51,7 +51,7 @@ public class StartTests
 
         Model.Token = "not-a-token";
         WXLoginPlane.IsLogin = true;
-        Http.Sion();
+        Http.Login();
         TestHost.Until(() => !WXLoginPlane.IsLogin);
     }
 

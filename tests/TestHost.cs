@@ -58,11 +58,11 @@ static class TestHost
         Until(() => done);
     }
 
-    /// <summary>The next login (Sion): what the server keeps is read back.</summary>
+    /// <summary>The next login: what the server keeps is read back.</summary>
     public static void SignInAgain()
     {
         bool done = false;
-        UnityDoDesSingle<HttpTool>.Get.Sion(() => done = true);
+        UnityDoDesSingle<HttpTool>.Get.Login(() => done = true);
         Until(() => done);
     }
 

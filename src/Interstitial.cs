@@ -58,33 +58,33 @@ public class EcpmDataManager
     private static int GetFloorOptionDayRedNumber(JosnEcpmDateManager jsondata, int lookVideoNum)
     {
         List<JsonEcpmFloorOptionDay> EcpmFloorOptionDay_Arr = jsondata.EcpmFloorOptionDay_Arr;//游戏天数
-        JsonEcpmFloorOptionDay json1 = null;
+        JsonEcpmFloorOptionDay floorOptionDay = null;
         // Later matches overwrite earlier ones, so with overlapping ranges the last entry wins. No
-        // matching day range leaves json1 null.
+        // matching day range leaves floorOptionDay null.
         for (var i = 0; i < EcpmFloorOptionDay_Arr.Count; i++)
         {
             var nameN = EcpmFloorOptionDay_Arr[i].dayNumber.Split('-');
-            var a0 = int.Parse(nameN[0]);
-            var a1 = int.Parse(nameN[1]);
-            if (GetSection(userDays, a0, a1) == true)
+            var min = int.Parse(nameN[0]);
+            var max = int.Parse(nameN[1]);
+            if (GetSection(userDays, min, max) == true)
             {
-                json1 = EcpmFloorOptionDay_Arr[i];
+                floorOptionDay = EcpmFloorOptionDay_Arr[i];
             }
         }
 
-        JsonEcpmFloorOption json2 = null;
+        JsonEcpmFloorOption floorOption = null;
         // Video counts above 1000, or below 1 including 0, match no option and have no floor.
-        for (var i = 0; i < json1.EcpmFloorOption_Arr.Count; i++)
+        for (var i = 0; i < floorOptionDay.EcpmFloorOption_Arr.Count; i++)
         {
-            var nameN = json1.EcpmFloorOption_Arr[i].lookVideoNumber.Split('-');
-            var a0 = int.Parse(nameN[0]);
-            var a1 = int.Parse(nameN[1]);
-            if (GetSection(lookVideoNum, a0, a1) == true)
+            var nameN = floorOptionDay.EcpmFloorOption_Arr[i].lookVideoNumber.Split('-');
+            var min = int.Parse(nameN[0]);
+            var max = int.Parse(nameN[1]);
+            if (GetSection(lookVideoNum, min, max) == true)
             {
-                json2 = json1.EcpmFloorOption_Arr[i];
+                floorOption = floorOptionDay.EcpmFloorOption_Arr[i];
             }
         }
-        return json2 == null ? 0 : json2.option1RedPage;
+        return floorOption == null ? 0 : floorOption.option1RedPage;
     }
 
     /// <summary>
@@ -95,7 +95,7 @@ public class EcpmDataManager
     /// <returns></returns>
     private static int GetEcpmRedNumber(JosnEcpmDateManager jsondata, double ecpm)
     {
-        JsonEcpmDivideInto json = null;
+        JsonEcpmDivideInto ecpmDivideInto = null;
         List<JsonEcpmDivideInto> EcpmDivideInto_Arr = jsondata.EcpmDivideInto_Arr;//每日看视频ecpm
         UnityEngine.Debug.Log("JosnEcpmDateManager" + EcpmDivideInto_Arr.Count);
         // Each range takes its whole numbers and the fractions up to the next one (299.5 is in
@@ -103,32 +103,32 @@ public class EcpmDataManager
         for (var i = 0; i < EcpmDivideInto_Arr.Count; i++)
         {
             var nameN = EcpmDivideInto_Arr[i].ecpmNumber.Split('-');
-            var a0 = int.Parse(nameN[0]);
-            var a1 = int.Parse(nameN[1]);
-            if (GetSection(ecpm, a0, a1) == true)
+            var min = int.Parse(nameN[0]);
+            var max = int.Parse(nameN[1]);
+            if (GetSection(ecpm, min, max) == true)
             {
-                json = EcpmDivideInto_Arr[i];
+                ecpmDivideInto = EcpmDivideInto_Arr[i];
             }
         }
 
-        if (json == null)
+        if (ecpmDivideInto == null)
         {
             return 0;
         }
 
-        float yushu;
+        float divideInto;
         // Day 1 players use newUserDivideInto and later days use oldUserDivideInto.
         if (userDays > 1)//老用户
         {
-            yushu = float.Parse(json.oldUserDivideInto);
+            divideInto = float.Parse(ecpmDivideInto.oldUserDivideInto);
         }
         else//新用户
         {
-            yushu = float.Parse(json.newUserDivideInto);
+            divideInto = float.Parse(ecpmDivideInto.newUserDivideInto);
         }
         // ecpm × 10 × share, truncated. For example, ecpm 150 for an older player gives 150 × 10 ×
         // 0.35 = 525.
-        return (int)(ecpm * 10 * yushu);
+        return (int)(ecpm * 10 * divideInto);
     }
 
     private static bool GetSection(double current, int min, int max)

@@ -63,7 +63,6 @@ public class GoWorkPanle : BaseUI
     float index = 1;
 
     TimeSpan subtime;
-    string downtimestring;
 
     /// <summary>
     /// Polls once a second for as long as the coroutine runs. It updates the wifi flag and the home
@@ -150,19 +149,18 @@ public class GoWorkPanle : BaseUI
 
                                 tootipImage.sprite = icon[1];
                                 tootipImage.SetNativeSize();
-                                // SetGoFalse only changes state when it differs, so calling it
+                                // SetGoActive only changes state when it differs, so calling it
                                 // every second does not toggle objects needlessly.
-                                SetGoFalse(tootipImage.gameObject);
-                                SetGoFalse(DownTime_text.gameObject, false);
-                                SetGoFalse(HomeMainPlane.hongdian3);
+                                SetGoActive(tootipImage.gameObject);
+                                SetGoActive(DownTime_text.gameObject, false);
+                                SetGoActive(HomeMainPlane.hongdian3);
                             }
                             else
                             {
-                                downtimestring = TimeConversion((float)subtime.TotalSeconds) + "后可领取";
-                                DownTime_text.text = downtimestring;
-                                SetGoFalse(DownTime_text.gameObject);
-                                SetGoFalse(tootipImage.gameObject, false);
-                                SetGoFalse(HomeMainPlane.hongdian3, false);
+                                DownTime_text.text = TimeConversion((float)subtime.TotalSeconds) + "后可领取";
+                                SetGoActive(DownTime_text.gameObject);
+                                SetGoActive(tootipImage.gameObject, false);
+                                SetGoActive(HomeMainPlane.hongdian3, false);
                             }
                         }
                     }
@@ -179,7 +177,7 @@ public class GoWorkPanle : BaseUI
                                 tootipImage.SetNativeSize();
                                 tootipImage.gameObject.SetActive(true);
                                 DownTime_text.gameObject.SetActive(false);
-                                SetGoFalse(HomeMainPlane.hongdian3);
+                                SetGoActive(HomeMainPlane.hongdian3);
                             }
                             else
                             {
@@ -188,7 +186,7 @@ public class GoWorkPanle : BaseUI
 
                                 DownTime_text.text = "今日打工次数以用完！";
                                 tootipImage.gameObject.SetActive(false);
-                                SetGoFalse(HomeMainPlane.hongdian3, false);
+                                SetGoActive(HomeMainPlane.hongdian3, false);
                             }
                             isfresh = true;
                         }
@@ -211,7 +209,7 @@ public class GoWorkPanle : BaseUI
     /// </summary>
     HomeMainPlane HomeMainPlane => homeMainPlane == null? homeMainPlane = UnityDoDesSingle<UIManager>.Get.GetPanel<HomeMainPlane>():homeMainPlane;
 
-    private void SetGoFalse(GameObject go , bool iskai = true) 
+    private void SetGoActive(GameObject go , bool iskai = true) 
     {
         if (go.activeSelf !=iskai)
         {
@@ -230,7 +228,7 @@ public class GoWorkPanle : BaseUI
             tootipImage.SetNativeSize();
             tootipImage.gameObject.SetActive(true);
             DownTime_text.gameObject.SetActive(false);
-            SetGoFalse(HomeMainPlane.hongdian3);
+            SetGoActive(HomeMainPlane.hongdian3);
         }
         else
         {
@@ -239,7 +237,7 @@ public class GoWorkPanle : BaseUI
 
             DownTime_text.text = "今日打工次数以用完！";
             tootipImage.gameObject.SetActive(false);
-            SetGoFalse(HomeMainPlane.hongdian3, false);
+            SetGoActive(HomeMainPlane.hongdian3, false);
         }
     }
 
@@ -274,7 +272,7 @@ public class GoWorkPanle : BaseUI
                 DownTime_text.gameObject.SetActive(true);
                 DownTime_text.text = TimeConversion((float)workSpan.TotalSeconds) + "后可领取";
                 tootipImage.gameObject.SetActive(false);
-                SetGoFalse(HomeMainPlane.hongdian3, false);
+                SetGoActive(HomeMainPlane.hongdian3, false);
                 GoWorkModel.goWorkNum--;
                 isfresh = false;
                 Save();
@@ -310,15 +308,12 @@ public class GoWorkPanle : BaseUI
         }
     }
 
-    string  str;
-
     private string TimeConversion(float num)
     {
 
         // Formats minutes:seconds with no hour field, so 3600 seconds shows as "60:00" and 75
         // seconds as "1:15".
-        str = string.Format("{0}:{1}", (int)num / 60, ((int)(num % 60)).ToString("00"));
-        return str;
+        return string.Format("{0}:{1}", (int)num / 60, ((int)(num % 60)).ToString("00"));
     }
 
     void Save() 

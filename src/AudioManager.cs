@@ -89,20 +89,20 @@ public class AudioManager : UnityDoDesSingle<AudioManager>
        
     }
 
-    private IEnumerator Recycle(AudioSource clip,float time)
+    private IEnumerator Recycle(AudioSource source,float time)
     {
         yield return new WaitForSeconds(time);
-        clip.Stop();
-        usableSource.Add(clip);
+        source.Stop();
+        usableSource.Add(source);
     }
-    public void SetAudioOn_Off(bool or)
+    public void SetAudioOn_Off(bool isOn)
     {
        
         // Saves the setting so it lasts between sessions; the default is on.
-        PlayerPrefs.SetInt("AudioManagerOn_Off", or ? 1:0);
+        PlayerPrefs.SetInt("AudioManagerOn_Off", isOn ? 1:0);
         if (BgAudio != null)
         {
-            if (or)
+            if (isOn)
             {
                 BgAudio.Play();
             }

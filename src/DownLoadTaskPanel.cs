@@ -35,7 +35,6 @@ public class DownLoadTaskPanel  : BaseUI
         base.Open(data);
         start.GetComponent<Image>().sprite = UnityDoDesSingle<DownLoadTaskTool>.Get.IsAccomplish? get : s;
 
-        var b = UnityDoDesSingle<GameDataManager>.Get.GameDataModel.AccomplishDownLoadTaskNum;
         refreshCiShuView();
 
         UnityDoDesSingle<AdManager>.Get.ShowInterstitialAd(false, false, false);

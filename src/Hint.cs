@@ -16,16 +16,16 @@ public class Hint : MonoBehaviour
             return hint_text;
         }
     }
-    Button signIn;
-    Button SignIn
+    Button hintButton;
+    Button HintButton
     {
         get
         {
-            if (signIn == null)
+            if (hintButton == null)
             {
-                signIn = transform.GetComponentInChildren<Button>();
+                hintButton = transform.GetComponentInChildren<Button>();
             }
-            return signIn;
+            return hintButton;
         }
     }
    
@@ -33,8 +33,8 @@ public class Hint : MonoBehaviour
     {
         Hint_text.text = des;
         // Old listeners are removed first, so only the latest action runs.
-        SignIn.onClick.RemoveAllListeners();
-        SignIn.onClick.AddListener(() =>
+        HintButton.onClick.RemoveAllListeners();
+        HintButton.onClick.AddListener(() =>
         {
             action?.Invoke();
 

@@ -67,7 +67,7 @@ public class MutiRect : MonoBehaviour, ICanvasRaycastFilter
         // against their rectangle.
         RectTransformUtility.ScreenPointToLocalPointInRectangle(currTransform, screenPoint, eventCamera, out localPositon);
         Debug.Log(currTransform.rect.ToString() + " ---" + localPositon.ToString());
-        if (currTransform.GetComponent<RectTransform>().rect.Contains(localPositon))
+        if (currTransform.rect.Contains(localPositon))
         {
             // Returning false lets the click reach the UI beneath the mask.
             return false;

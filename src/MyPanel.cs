@@ -73,11 +73,11 @@ public class MyPanel : BaseUI
         base.Open(data);
         isone = false;
         icon.texture = UnityDoDesSingle<GameDataManager>.Get.WxIcon;
-        // Any data that is not MyPanelData makes ata null, and reading isOne then throws.
+        // Any data that is not MyPanelData makes myPanelData null, and reading isOne then throws.
         if (data!=null)
         {
-            var ata = data as MyPanelData;
-            if(ata.isOne)
+            var myPanelData = data as MyPanelData;
+            if(myPanelData.isOne)
             {
                 shou.SetActive(true);
                 // Put as first sibling so the hand drawn after it stays on top of the button.
@@ -89,7 +89,7 @@ public class MyPanel : BaseUI
                 shou.SetActive(false);
                 if (TiXian.transform.parent != tixianParant) TiXian.transform.SetParent(tixianParant);
             }
-            isone=ata.isOne;
+            isone=myPanelData.isOne;
         }
         else 
         {

@@ -29,10 +29,10 @@ public class TextRefreshEventBind : MonoBehaviour
     void Refresh(object bindEvent)
     {
         // Events that are not TextBindEvent are ignored.
-        TextBindEvent newconfiginso = bindEvent as TextBindEvent;
-        if (newconfiginso != null)
+        TextBindEvent textBindEvent = bindEvent as TextBindEvent;
+        if (textBindEvent != null)
         {
-            num_text.text = newconfiginso.text;
+            num_text.text = textBindEvent.text;
         }
     }
 }

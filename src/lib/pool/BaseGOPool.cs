@@ -144,7 +144,6 @@ namespace lib.pool
             {
                 Remove(go);
             }
-            arr = new GameObject[0];
         }
 
 

@@ -16,7 +16,7 @@ public class DownLoadTaskTool : UnityDoDesSingle<DownLoadTaskTool>
     public bool IsAccomplish;
     public Action<bool> refreshView;
     /// <summary>
-    /// 每次的红包奖励 (default)
+    /// 每次的红包奖励
     /// </summary>
     public int AwardHbMoney = 1000;
 

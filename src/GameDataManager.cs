@@ -38,7 +38,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     public int MaxCommonHbMoney = 500;
     public int MaxAdHbMoney = 15000;
     /// <summary>
-    /// 每天可通过的关卡数 (default)
+    /// 每天可通过的关卡数
     /// </summary>
     public int MaxPassLevelNum = 50;
 

@@ -39,32 +39,32 @@ public class GameManager : UnityDoDesSingle<GameManager>
     /// </summary>
     public static bool IsGoMain;
     /// <summary>
-    /// 设置广告权限的奖励 (default)
+    /// 设置广告权限的奖励
     /// </summary>
     public static int HBCheatsAward = 1000;
     /// <summary>
-    /// 每天最多看几次激励视频 (default)
+    /// 每天最多看几次激励视频
     /// </summary>
     public static int EveryDayMaxAdNum = 100;
     /// <summary>
-    /// 新用户提现需要观看的视频数 (default)
+    /// 新用户提现需要观看的视频数
     /// </summary>
     public static int OneWithdrawNeedAdNum = 5;
     /// <summary>
-    /// 老用户按提现金额(分)需要观看的视频数 (default)
+    /// 老用户按提现金额(分)需要观看的视频数
     /// </summary>
     public static Dictionary<int, int> WithdrawAdNeedNum = new Dictionary<int, int>
     {
         { 30, 10 }, { 50, 20 }, { 100, 40 }, { 500, 100 }, { 1000, 200 }, { 2000, 400 }
     };
     /// <summary>
-    /// 天降红包 / 在线奖励的区间 (default)
+    /// 天降红包 / 在线奖励的区间
     /// </summary>
     public static Vector2 TianjiangHbAward = new Vector2(100, 300);
     public static Vector2 OnLineMaxMoneyAward = new Vector2(100, 200);
     public static Vector2 OnLineMinMoneyAward = new Vector2(50, 100);
     /// <summary>
-    /// 普通领取的红包区间 / 金币系数 (default)
+    /// 普通领取的红包区间 / 金币系数
     /// </summary>
     static Vector2 CommonGetHbAward = new Vector2(10, 30);
     static float CoinFactor = 1;

@@ -13,7 +13,7 @@ public class LuckyTruntableControllerScript : MonoBehaviour
     public Text drawNum_text;
 
     /// <summary>
-    /// 每天的抽奖次数 / 转动的秒数 (default)
+    /// 每天的抽奖次数 / 转动的秒数
     /// </summary>
     public static int MaxDrawNum = 10;
     public float TurnTime = 3;

@@ -16,7 +16,7 @@ public class OffLineTimer : UnityDoDesSingle<OffLineTimer>
     }
 
     /// <summary>
-    /// 每分钟离线金币 / 离线金币上限 (default)
+    /// 每分钟离线金币 / 离线金币上限
     /// </summary>
     public static float OffLineGoldPerMinute = 1;
     public static int OffLineMaxGold = 300;

@@ -7,7 +7,7 @@ using UnityEngine;
 public class OnLineAward : UnityDoDesSingle<OnLineAward>
 {
     /// <summary>
-    /// 每天可领取的次数 / 每次需要在线的秒数 (default)
+    /// 每天可领取的次数 / 每次需要在线的秒数
     /// </summary>
     public static int MaxNum = 10;
     public static float WaitTime = 180;

@@ -16,7 +16,7 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
     /// </summary>
     public Action<int> RefreshTaskTotip;
 
-    // 内置任务列表 (default), replaced by the server's TaskConfig
+    // 内置任务列表, replaced by the server's TaskConfig
     static List<TaskTest> principalTests = new List<TaskTest>
     {
         new TaskTest() { id = 1, describe = "收集10次能量", play_target_num = 10, awardGold = 100, hbMoney = 50 },

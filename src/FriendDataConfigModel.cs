@@ -83,7 +83,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     /// Fixed layout for friend grids: 4 green plus 8 golden fills all 12 cells, with no red
     /// packets.
     /// </summary>
-    private RandItemEunmModel _randItemEunmSeep = new RandItemEunmModel()
+    private RandItemEunmModel _friendRandItemEunmModel = new RandItemEunmModel()
     {
         GreenNum = 4,
         RedpacketNum = 0,
@@ -120,7 +120,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
             }
             if (item.FriendGatherDataModel.gridItemEnums == null)
             {
-                item.FriendGatherDataModel.gridItemEnums = GatherCore.RandGridItemEnum(_randItemEunmSeep);
+                item.FriendGatherDataModel.gridItemEnums = GatherCore.RandGridItemEnum(_friendRandItemEunmModel);
             }
             // Runs once per friend, so each call uploads the list as many times as there are
             // friends.
@@ -185,7 +185,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     public void CoolingFinish(FriendModel friendModel)
     {
         friendModel.coolingFinishTime = "";
-        friendModel.FriendGatherDataModel.gridItemEnums = GatherCore.RandGridItemEnum(_randItemEunmSeep);
+        friendModel.FriendGatherDataModel.gridItemEnums = GatherCore.RandGridItemEnum(_friendRandItemEunmModel);
         Save();
     }
 

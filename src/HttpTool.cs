@@ -147,14 +147,14 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         }
         // The endpoint object is shared, so a second upload before this one goes out overwrites
         // its content.
-        HttpControl upStep= HttpPostListConfig.WXSetHBMoneyUp;
+        HttpControl control= HttpPostListConfig.WXSetHBMoneyUp;
         var sendData=new JsonData()
         {
             ["set"]=data, //同步数据
         };
-        upStep.content = sendData.ToJson();
-        Debug.Log("上传数据::"+upStep.content);
-        StartCoroutine(HttpRank(null,upStep));
+        control.content = sendData.ToJson();
+        Debug.Log("上传数据::"+control.content);
+        StartCoroutine(HttpRank(null,control));
     }
 
     /// <summary>
@@ -727,8 +727,8 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
     {
         JsonData deviceInfo = new JsonData();
 
-        AndroidJavaClass tmpMain = new AndroidJavaClass("com.teldalin.game.DeviceCore");
-        AndroidJavaObject dInfo = tmpMain.CallStatic<AndroidJavaObject>("getDeviceInfo");
+        AndroidJavaClass deviceCore = new AndroidJavaClass("com.teldalin.game.DeviceCore");
+        AndroidJavaObject dInfo = deviceCore.CallStatic<AndroidJavaObject>("getDeviceInfo");
         deviceInfo["appcode"] = GameManager.WXID;
         deviceInfo["appver"] = Application.version;
         deviceInfo["imei"] = Tool.GetAppImei_id() ;
@@ -741,7 +741,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         deviceInfo["td_device_id"] = Tool.GetAppDevice_id();
         deviceInfo["brand"] = dInfo.Get<string>("brand");
         dInfo.Dispose();
-        tmpMain.Dispose();
+        deviceCore.Dispose();
         Debug.Log("设备信息"+deviceInfo.ToJson());
         return deviceInfo;
     }
